@@ -845,7 +845,7 @@ public class BodyControl : MonoBehaviour
 	{
 		// A null cloth, a suit, an under garment or a Junk item brings the full body back before
 		// the change. Other types leave the current body cutting as it is.
-		if(cloth == null || cloth._cloth_type == eClothType.Suit || cloth._cloth_type == eClothType.Under || cloth._cloth_type == eClothType.Junk)
+		if(cloth == null || cloth._cloth_type == eClothType.Suit || cloth._cloth_type == eClothType.Under || cloth._cloth_type == eClothType.other)
 		{
 			_cur_body.ShowFullBody();
 		}

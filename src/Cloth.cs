@@ -142,7 +142,7 @@ public class Cloth : Asset {
     public void AddAutoSkinMesh() {
         // Only these types get auto-skinned meshes; accessories count only up to layer 60, and
         // every other type reports init done at once.
-        if (_cloth_type == eClothType.Suit || _cloth_type == eClothType.Top || _cloth_type == eClothType.Under || _cloth_type == eClothType.Shoe || (_cloth_type == eClothType.Accessories && _layer <= 60)) {
+        if (_cloth_type == eClothType.Suit || _cloth_type == eClothType.Upper || _cloth_type == eClothType.Under || _cloth_type == eClothType.Shoe || (_cloth_type == eClothType.Accessories && _layer <= 60)) {
             foreach (MeshFilter mesh in _meshs) {
                 AutoSkinMesh sk_mesh = new AutoSkinMesh(mesh, _cloth_model_type, _autoskin_model_mesh_list, _autoskin_type, OnAutoSkinInitDone);
                 _autoskin_list.Add(sk_mesh);
@@ -180,13 +180,13 @@ public class Cloth : Asset {
                     is_inside = true;
                 }
             }
-            else if (_cloth_type == eClothType.Top && cloth._cloth_type == eClothType.Under) {
-                if (cloth._istop == eClothIsTop.Top || _istop == eClothIsTop.Bottom) {
+            else if (_cloth_type == eClothType.Upper && cloth._cloth_type == eClothType.Under) {
+                if (cloth._istop == eClothIsTop.Top || _istop == eClothIsTop.Down) {
                     is_inside = true;
                 }
             }
-            else if (_cloth_type == eClothType.Under && cloth._cloth_type == eClothType.Top) {
-                if (_istop == eClothIsTop.Bottom && cloth._istop == eClothIsTop.Top) {
+            else if (_cloth_type == eClothType.Under && cloth._cloth_type == eClothType.Upper) {
+                if (_istop == eClothIsTop.Down && cloth._istop == eClothIsTop.Top) {
                     is_inside = true;
                 }
             }
@@ -196,7 +196,7 @@ public class Cloth : Asset {
                 }
             }
             else if (_cloth_type == eClothType.Shoe && cloth._cloth_type == eClothType.Under) {
-                if (cloth._layer >= 100 && _istop == eClothIsTop.Bottom) {
+                if (cloth._layer >= 100 && _istop == eClothIsTop.Down) {
                     is_inside = true;
                 }
             }

@@ -9,7 +9,7 @@ public class ClothDressedControl : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		
+		_line = GetComponent<LineRenderer>();
 	}
 	
 	// Update is called once per frame

@@ -2,10 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using SimpleJSON;
 using WebAsset;
 using LitJson;
-using BestHTTP;
 
 /// <summary>
 /// Screen controller for the fitting room: camera zoom and vertical pan, background blur, the list
@@ -64,6 +62,8 @@ public class DressingRoomUI : MonoBehaviour
 		{
 			_stature_tip_target.Add(_stature_tip_name[i], _stature_tip_obj[i]);
 		}
+		// The measurement limits behind the tips come from the web service.
+		StartCoroutine(WebAccess.Instance.GetStatureTipInfo());
 	}
 
 	public UIGrid _cloth_dressed_parent;
@@ -253,7 +253,10 @@ public class DressingRoomUI : MonoBehaviour
 
 	IEnumerator OnOpenSelectHair()
 	{
-		yield return 0;
+		// The body does not turn while the list is open; OnCloseItemSelector lets it again.
+		BodyControl.Instance._cur_body.SetAllowedRotate(false);
+		yield return StartCoroutine(WebAccess.Instance.GetDressingRoomFaceAndHair());
+		ShowHairSelector();
 	}
 
     void ShowHairSelector()
@@ -290,6 +293,13 @@ public class DressingRoomUI : MonoBehaviour
 
 	void ChangeHair(Hair asset)
     {
+		// Sent as the host sends ChangeHair; AssetInfo takes "src" as the url.
+		JSONObject jd = new JSONObject();
+		jd.AddField("id", int.Parse(asset.id));
+		jd.AddField("name", asset.name);
+		jd.AddField("src", asset.src);
+		jd.AddField("hair_autoskin", int.Parse(asset.hair_autoskin));
+		ISiren.Instance.ChangeHair(jd.ToString());
 	}
 
     public void SetCameraBlurValue(int v)
@@ -424,34 +434,34 @@ public class DressingRoomUI : MonoBehaviour
     {
         var go = NGUITools.AddChild(_cloth_dressed_parent.gameObject, _cloth_dressed_obj);
         var dressed_control = go.GetComponent<ClothDressedSmallControl>();
-        dressed_control.Setup(cloth);
         // The indexer overwrites the map entry, so dressing the same cloth twice leaves the first
         // list item in the scene but no longer tracked.
         _cloth_dressed_list[cloth] = dressed_control;
 
         Transform target = null;
-        // Caps share the upper-cloth anchor; any type without an anchor throws here, after the
+        // Suits share the upper-cloth anchor; any type without an anchor throws here, after the
         // list item has already been added.
-        if (cloth.GetClothType() == eClothType.UpperCloth || cloth.GetClothType() == eClothType.Cap)
+        if (cloth._cloth_type == eClothType.Upper || cloth._cloth_type == eClothType.Suit)
         {
             target = _cloth_upper_target;
         }
-        else if (cloth.GetClothType() == eClothType.UnderCloth)
+        else if (cloth._cloth_type == eClothType.Under)
         {
             target = _cloth_under_target;
         }
-        else if (cloth.GetClothType() == eClothType.Shoes)
+        else if (cloth._cloth_type == eClothType.Shoe)
         {
             target = _cloth_shoe_target;
         }
-        else if (cloth.GetClothType() == eClothType.Skin)
+        else if (cloth._cloth_type == eClothType.Accessories)
         {
             target = _cloth_other_target;
         }
         else
         {
-            throw new Exception("no " + cloth.GetClothType().ToString() + " target");
+            throw new Exception("no " + cloth._cloth_type.ToString() + " target");
         }
+        StartCoroutine(ShowClothTag(dressed_control, target, cloth));
 
         _cloth_dressed_parent_panel.transform.position = target.transform.position;
         _cloth_dressed_parent.GetComponent<UIGrid>().repositionNow = true;
@@ -460,6 +470,13 @@ public class DressingRoomUI : MonoBehaviour
         cloth.GetGameObject().SetActive(true);
 
         RefreshDressedTip();
+    }
+
+    // The tag is filled in once the service has sent the garment's brand, name and price.
+    IEnumerator ShowClothTag(ClothDressedSmallControl dressed_control, Transform target, Cloth cloth)
+    {
+        yield return StartCoroutine(WebAccess.Instance.GetClothInfo(cloth._id, cloth));
+        yield return StartCoroutine(dressed_control.Show(target, cloth));
     }
 
     public void HideClothDressed(Cloth cloth)

@@ -603,13 +603,42 @@ public class FaceControl : MonoBehaviour
         PlayerPrefs.SetInt(_save_prefix + "_face_hair", _cur_female_hair);
     }
     
+    /// <summary>
+    /// Posts what SaveHead keeps, under the same keys, as one JSON object.
+    /// </summary>
     void SaveFacePart()
     {
+        Dictionary<string, object> values = new Dictionary<string, object>();
+        for(int i = 0 ; i < 6 ; i++)
+        {
+            for(int j = 0 ; j < _part_parents[i].transform.childCount ; j++)
+            {
+                values[_save_prefix + "_face_" + i + "_" + j] = _part_parents[i].transform.GetChild(j).GetComponent<UISlider>().sliderValue;
+            }
+        }
+        if(_model_type == eModelType.Male)
+        {
+            values[_save_prefix + "_face_huxu"] = _huxu_slider.sliderValue;
+        }
+        values[_save_prefix + "_face_eyebrow_texture"] = _cur_female_eyebrow_texture;
+        values[_save_prefix + "_face_eye_texture"] = _cur_female_eye_texture;
+        values[_save_prefix + "_face_mouse_texture"] = _cur_female_mouse_texture;
+        values[_save_prefix + "_face_nose_texture"] = _cur_female_nose_texture;
+        values[_save_prefix + "_face_skin"] = _cur_female_skin;
+        values[_save_prefix + "_face_hair"] = _cur_female_hair;
+        StartCoroutine(WebAccess.Instance.SaveFacePart(JsonMapper.ToJson(values)));
     }
 
+    /// <summary>
+    /// effect_param maps a slider's child index in panel index to its value, e.g. {"0":0.8,"1":0.6},
+    /// as SaveHead keys them; each slider then sends its change on to the morph.
+    /// </summary>
     void SetFaceParam(int index, string jsstr)
     {
-
+        foreach(KeyValuePair<string, float> param in JsonMapper.ToObject<Dictionary<string, float>>(jsstr))
+        {
+            _part_parents[index].transform.GetChild(int.Parse(param.Key)).GetComponent<UISlider>().sliderValue = param.Value;
+        }
     }
 
     /// <summary>

@@ -245,7 +245,7 @@ public class ISiren : MonoBehaviour
 	{
 		print ("Unity3d: ChangeFace:"+param);
 		JSONObject jd = new JSONObject(param);
-		jd.AddField("type", (int)eResType.Face);
+		jd.AddField("type", (int)eAssetType.Face);
 		LoadResource.Instance.LoadFace(jd.ToString());
 	}
 
@@ -253,21 +253,21 @@ public class ISiren : MonoBehaviour
     {
         print("Unity3d: ChangeHair:" + param);
         JSONObject jd = new JSONObject(param);
-        jd.AddField("type", (int)eResType.Hair);
+        jd.AddField("type", (int)eAssetType.Hair);
         LoadResource.Instance.LoadHair(jd.ToString());
     }
 	public void ChangeNail(string param)
 	{
 		print("Unity3d: ChangeNail:" + param);
 		JSONObject jd = new JSONObject(param);
-		jd.AddField("type", (int)eResType.Nail);
+		jd.AddField("type", (int)eAssetType.Nail);
 		LoadResource.Instance.LoadNail(jd.ToString());
 	}
 	public void ChangeStage(string param)
 	{			
 		print ("Unity3d: ChangeStage:"+param);
 		JSONObject jd = new JSONObject(param);
-		jd.AddField("type", (int)eResType.Stage);
+		jd.AddField("type", (int)eAssetType.Stage);
 		LoadResource.Instance.LoadStage(jd.ToString());
 	}
 	
@@ -490,10 +490,10 @@ public class ISiren : MonoBehaviour
 		ISirenCallObjC.OnTakeScreenShotDone (_android_ss_path);
 	}
 
-	public void SetQualityLevel(int level)
+	public void SetQualityLevel(string level)
 	{
 		print ("Unity3d: SetQualityLevel:"+level);
-		QualitySettings.SetQualityLevel(level);
+		QualitySettings.SetQualityLevel(int.Parse(level));
 	}
 
 	public void SetSkinColor(string index)
@@ -764,7 +764,7 @@ public class ISirenCallObjC
 	
 	[DllImport("__Internal")] private static extern void _OnTakeScreenShotDone();
 	public static void OnTakeScreenShotDone(string saveurl){
-        Debug.Log("OnTakeScreenShotDone");
+        Debug.Log("OnTakeScreenShotDone:" + saveurl);
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             // iOS gets no URL or result string; only Android and web players receive {"url":...}.
@@ -852,6 +852,7 @@ public class ISirenCallObjC
 		jd.AddField("y",positiony);
 		iresult = jd.ToString();
 		
+		Debug.Log("Unity3d: OnScreenTap:"+iresult);
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
 		{
 			_OnScreenTap(iresult.ToCharArray());
@@ -872,6 +873,7 @@ public class ISirenCallObjC
 	[DllImport("__Internal")] private static extern void _OnTShowOver();
 	public static void OnTShowOver()
 	{
+		Debug.Log("OnTShowOver");
 		if (Application.platform == RuntimePlatform.IPhonePlayer) 
 		{
 			_OnTShowOver();

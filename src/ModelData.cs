@@ -1,7 +1,19 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-
+/// <summary>
+/// One body mesh baked for fitting: its arrays, per-triangle normals, the triangles around each
+/// vertex and the voxel cells of its vertices.
+/// </summary>
+public class MeshData
+{
+	public Vector3[] vertices;
+	public Vector3[] normals;
+	public int[] triangles;
+	public Vector3[] triNormals;
+	public Dictionary<int, HashSet<int>> neighborTriTable;
+	public Dictionary<int, List<int>> voxelVertices;
+}
 
 public class ModelData
 {

@@ -152,7 +152,7 @@ public enum eAsseccesoryType
 }
 
 
-public enum eGarmentType
+public enum eClothType
 {
 	/// <summary>
 	/// Set to -1 so that Upper starts the implicit numbering at 0, matching the inline values.
@@ -163,4 +163,59 @@ public enum eGarmentType
 	Suit,//套装 =2,
 	Shoe,//鞋 = 3,
 	Accessories//饰品 = 4
+}
+
+public enum eModelType
+{
+	Female = 1,
+	Male = 2
+}
+
+public enum eClothIsTop
+{
+	Down = 0,
+	Top = 1
+}
+
+/// <summary>
+/// The JSON "type" of an asset; 5 is the watch, phone and scarf kind that NotifyInitDone parents
+/// under Clothes.
+/// </summary>
+public enum eAssetType
+{
+	Cloth = 0,
+	Model = 1,
+	Face = 2,
+	Hair = 3,
+	Nail = 4,
+	Stage = 6
+}
+
+public enum eAutoSkinMeshType
+{
+	Body,
+	BodyPlusUnder,
+	BodyPlusUpper,
+	BodyPlusUnderPlusUpper,
+	BodyPlusHead
+}
+
+public enum eClothChangeType
+{
+	Add,
+	Remove,
+	Query,
+	Failed
+}
+
+public enum eAssetLoadType
+{
+	url,
+	imgurl
+}
+
+public enum eFaceUIMode
+{
+	SlideTween,
+	Select
 }

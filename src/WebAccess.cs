@@ -19,7 +19,7 @@ public class WebAccess : MonoBehaviour {
 	private string GET = "GET";
 	private string UserToken = "YOUR_USER_TOKEN";
 	private int uid = 74;
-	private string BaseUrl = "https://www.dressingroom.example";
+	public string BaseUrl = "https://www.dressingroom.example";
 
 	public WebAccess(){
 		Instance = this;
