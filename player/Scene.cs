@@ -27,13 +27,6 @@ public static class Scene
         GameObject web = new GameObject("WebAccess");
         web.AddComponent<WebAccess>().BaseUrl = web_base_url;
 
-        GameObject all_model = new GameObject("AllModel");
-        Body("BodyManager_female", eModelType.Female, 165, 12, all_model.transform);
-        Body("BodyManager_male", eModelType.Male, 175, 13, all_model.transform);
-        new GameObject("Clothes");
-        new GameObject("CurStage").AddComponent<MeshRenderer>();
-        new GameObject("CurStage_ChangeStature").AddComponent<MeshRenderer>();
-
         GameObject tshow = new GameObject("TShow");
         BodyControl body_control = new GameObject("BodyControl").AddComponent<BodyControl>();
         body_control.normal_n = Shader.Find("Unlit/Tex color(remain n)");
@@ -56,6 +49,13 @@ public static class Scene
         tshow_control._tshow_audio.clip = tshow_control._audios[0];
         tshow_control._door = body_control._TShow_Door_renderer.gameObject;
         tshow.SetActive(false);
+
+        GameObject all_model = new GameObject("AllModel");
+        Body("BodyManager_female", eModelType.Female, 165, 12, all_model.transform);
+        Body("BodyManager_male", eModelType.Male, 175, 13, all_model.transform);
+        new GameObject("Clothes");
+        new GameObject("CurStage").AddComponent<MeshRenderer>();
+        new GameObject("CurStage_ChangeStature").AddComponent<MeshRenderer>();
 
         new GameObject("ISiren").AddComponent<ISiren>();
         DressingRoom();

@@ -523,6 +523,10 @@ public class LoadResource : MonoBehaviour
 			else
 			{
 				yield return StartCoroutine(ai.GetAssetByte(eAssetLoadType.url));
+				if (CheckAssetInfo(ai) == false)
+				{
+					yield break;
+				}
                 file_source = ai.file_source;
 			}
 			// Stage data is a plain image rather than a bundle, so decryption and bundle creation
