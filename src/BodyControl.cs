@@ -843,7 +843,7 @@ public class BodyControl : MonoBehaviour
 
 	public void OnSelectedClothBeforeChanged(Cloth cloth)
 	{
-		// A null cloth, a suit, an under garment or a Junk item brings the full body back before
+		// A null cloth, a suit, an under garment or an other item brings the full body back before
 		// the change. Other types leave the current body cutting as it is.
 		if(cloth == null || cloth._cloth_type == eClothType.Suit || cloth._cloth_type == eClothType.Under || cloth._cloth_type == eClothType.other)
 		{

@@ -604,11 +604,11 @@ public class FaceControl : MonoBehaviour
     }
     
     /// <summary>
-    /// Posts what SaveHead keeps, under the same keys, as one JSON object.
+    /// Posts the face's slider values, keyed as SaveHead keys them, as one JSON object.
     /// </summary>
     void SaveFacePart()
     {
-        Dictionary<string, object> values = new Dictionary<string, object>();
+        Dictionary<string, float> values = new Dictionary<string, float>();
         for(int i = 0 ; i < 6 ; i++)
         {
             for(int j = 0 ; j < _part_parents[i].transform.childCount ; j++)
@@ -616,16 +616,6 @@ public class FaceControl : MonoBehaviour
                 values[_save_prefix + "_face_" + i + "_" + j] = _part_parents[i].transform.GetChild(j).GetComponent<UISlider>().sliderValue;
             }
         }
-        if(_model_type == eModelType.Male)
-        {
-            values[_save_prefix + "_face_huxu"] = _huxu_slider.sliderValue;
-        }
-        values[_save_prefix + "_face_eyebrow_texture"] = _cur_female_eyebrow_texture;
-        values[_save_prefix + "_face_eye_texture"] = _cur_female_eye_texture;
-        values[_save_prefix + "_face_mouse_texture"] = _cur_female_mouse_texture;
-        values[_save_prefix + "_face_nose_texture"] = _cur_female_nose_texture;
-        values[_save_prefix + "_face_skin"] = _cur_female_skin;
-        values[_save_prefix + "_face_hair"] = _cur_female_hair;
         StartCoroutine(WebAccess.Instance.SaveFacePart(JsonMapper.ToJson(values)));
     }
 

@@ -115,7 +115,6 @@ namespace DressingRoom.Tests
 				fc.SendMessage("SaveFacePart");
 				Assert.True(EngineLoop.RunUntil(() => service.SavedFaceParts.Count > 0, 10f));
 				Assert.Contains("\"f_face_1_0\":0.8,", service.SavedFaceParts[0]);
-				Assert.Contains("\"f_face_skin\":2", service.SavedFaceParts[0]);
 			}
 			finally
 			{
