@@ -53,14 +53,14 @@ public class Host : IDisposable
     }
 
     /// <summary>
-    /// Lets simulated time pass, then runs on while a load is still in flight (garments are fitted
-    /// on worker threads in real time).
+    /// Lets the loads in flight finish (garments are fitted on worker threads in real time), then
+    /// lets simulated time pass.
     /// </summary>
     public void Wait(float seconds)
     {
-        EngineLoop.RunFor(seconds);
         EngineLoop.RunUntil(() => !WaitingControl._is_busy && !LoadResource._is_processing
             && (LoadResource.Instance == null || LoadResource.Instance.GetProcessingClothId().Count == 0), 60);
+        EngineLoop.RunFor(seconds);
     }
 
     public void Dispose()

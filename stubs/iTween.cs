@@ -11,13 +11,11 @@ public class iTween : MonoBehaviour
     public enum EaseType
     {
         linear,
-        easeInSine, easeOutSine, easeInOutSine,
-        easeInQuad, easeOutQuad, easeInOutQuad,
-        easeInCubic, easeOutCubic, easeInOutCubic,
-        easeInExpo, easeOutExpo, easeInOutExpo
+        easeOutSine, easeInOutSine,
+        easeOutExpo
     }
 
-    public enum LoopType { none, loop, pingPong }
+    public enum LoopType { none, pingPong }
 
     enum Kind { Move, Scale, Rotate, Color }
 
@@ -303,34 +301,12 @@ public class iTween : MonoBehaviour
     {
         switch (easeType)
         {
-            case EaseType.easeInSine:
-                return 1f - Mathf.Cos(t * Mathf.PI / 2f);
             case EaseType.easeOutSine:
                 return Mathf.Sin(t * Mathf.PI / 2f);
             case EaseType.easeInOutSine:
                 return (1f - Mathf.Cos(t * Mathf.PI)) / 2f;
-            case EaseType.easeInQuad:
-                return t * t;
-            case EaseType.easeOutQuad:
-                return 1f - (1f - t) * (1f - t);
-            case EaseType.easeInOutQuad:
-                return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-            case EaseType.easeInCubic:
-                return t * t * t;
-            case EaseType.easeOutCubic:
-                return 1f - (1f - t) * (1f - t) * (1f - t);
-            case EaseType.easeInOutCubic:
-                return t < 0.5f ? 4f * t * t * t : 1f - 4f * (1f - t) * (1f - t) * (1f - t);
-            case EaseType.easeInExpo:
-                return t <= 0f ? 0f : Mathf.Pow(2f, 10f * (t - 1f));
             case EaseType.easeOutExpo:
                 return t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
-            case EaseType.easeInOutExpo:
-                if (t <= 0f || t >= 1f)
-                {
-                    return t;
-                }
-                return t < 0.5f ? Mathf.Pow(2f, 20f * t - 10f) / 2f : 1f - Mathf.Pow(2f, 10f - 20f * t) / 2f;
             default:
                 return t;
         }

@@ -106,11 +106,6 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        public static void Run(int frames)
-        {
-            for (int i = 0; i < frames; i++) Frame();
-        }
-
         public static void RunFor(float seconds)
         {
             float end = Time.time + seconds;
@@ -243,16 +238,6 @@ namespace UnityEngine
             _invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + time });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            _invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return _invokes.Any(i => i.owner == owner && i.method == method);
-        }
-
         // Runs a coroutine up to its next yield and records what it waits for.
         internal static void Step(Coroutine co)
         {
@@ -315,7 +300,6 @@ namespace UnityEngine
         public static float time;
         public static float deltaTime = 1f / 30f;
         public static int frameCount;
-        public static float realtimeSinceStartup { get { return (float)(DateTime.Now - System.Diagnostics.Process.GetCurrentProcess().StartTime).TotalSeconds; } }
     }
 
     public static class Input
@@ -348,8 +332,7 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, OSXDashboardPlayer, WindowsWebPlayer,
-        WindowsEditor, IPhonePlayer, Android, LinuxPlayer
+        OSXWebPlayer, WindowsWebPlayer, IPhonePlayer, Android, LinuxPlayer
     }
 
     public static class Application
@@ -396,12 +379,11 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Log, Exception }
 
     public static class Debug
     {
         public static void Log(object message) { Application.Log(message == null ? "Null" : message.ToString(), LogType.Log); }
-        public static void LogWarning(object message) { Application.Log(message == null ? "Null" : message.ToString(), LogType.Warning); }
         public static void LogError(object message) { Application.Log(message == null ? "Null" : message.ToString(), LogType.Error); }
         public static void LogException(Exception e) { Application.Log(e.ToString(), LogType.Exception); }
     }
@@ -412,16 +394,11 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return _values.ContainsKey(key); }
         public static void DeleteAll() { _values.Clear(); }
-        public static void DeleteKey(string key) { _values.Remove(key); }
         public static void SetInt(string key, int value) { _values[key] = value; }
         public static void SetFloat(string key, float value) { _values[key] = value; }
-        public static void SetString(string key, string value) { _values[key] = value; }
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int fallback) { object v; return _values.TryGetValue(key, out v) && v is int ? (int)v : fallback; }
         public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float fallback) { object v; return _values.TryGetValue(key, out v) && v is float ? (float)v : fallback; }
-        public static string GetString(string key) { object v; return _values.TryGetValue(key, out v) && v is string ? (string)v : string.Empty; }
-        public static void Save() { }
     }
 
     public static class QualitySettings
@@ -435,7 +412,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public byte[] bytes;
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
     }
 
     // Resources.Load reads files under root, a path given without its extension.

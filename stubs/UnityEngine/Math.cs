@@ -20,24 +20,6 @@ namespace UnityEngine
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
-        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
-        public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-
-        public static bool operator ==(Vector2 a, Vector2 b)
-        {
-            float dx = a.x - b.x, dy = a.y - b.y;
-            return dx * dx + dy * dy < 1e-10f;
-        }
-
-        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-
-        public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
-
         public bool Equals(Vector2 other) => x.Equals(other.x) && y.Equals(other.y);
         public override bool Equals(object obj) => obj is Vector2 other && Equals(other);
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
@@ -59,45 +41,11 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public Vector3(float x, float y)
-        {
-            this.x = x;
-            this.y = y;
-            z = 0f;
-        }
-
         public static Vector3 zero => new Vector3(0f, 0f, 0f);
         public static Vector3 one => new Vector3(1f, 1f, 1f);
         public static Vector3 up => new Vector3(0f, 1f, 0f);
-        public static Vector3 down => new Vector3(0f, -1f, 0f);
         public static Vector3 right => new Vector3(1f, 0f, 0f);
-        public static Vector3 left => new Vector3(-1f, 0f, 0f);
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
-        public static Vector3 back => new Vector3(0f, 0f, -1f);
-
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3 index " + index);
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3 index " + index);
-                }
-            }
-        }
 
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
@@ -120,32 +68,13 @@ namespace UnityEngine
         }
 
         public static float SqrMagnitude(Vector3 v) => v.sqrMagnitude;
-        public static float Magnitude(Vector3 v) => v.magnitude;
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
         public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
 
-        public static float Angle(Vector3 from, Vector3 to)
-        {
-            double denominator = Math.Sqrt((double)from.sqrMagnitude * to.sqrMagnitude);
-            if (denominator < 1e-15)
-                return 0f;
-            double cos = Math.Max(-1.0, Math.Min(1.0, Dot(from, to) / denominator));
-            return (float)(Math.Acos(cos) * (180.0 / Math.PI));
-        }
-
-        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-        {
-            float sqrMag = Dot(onNormal, onNormal);
-            if (sqrMag < Mathf.Epsilon)
-                return zero;
-            return onNormal * (Dot(vector, onNormal) / sqrMag);
-        }
-
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
@@ -164,31 +93,6 @@ namespace UnityEngine
 
         public override string ToString() =>
             string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
-    }
-
-    public struct Vector4 : IEquatable<Vector4>
-    {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public Vector4(float x, float y, float z, float w)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-            this.w = w;
-        }
-
-        public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0f);
-
-        public bool Equals(Vector4 other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
-        public override bool Equals(object obj) => obj is Vector4 other && Equals(other);
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-
-        public override string ToString() =>
-            string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
     }
 
     public struct Quaternion : IEquatable<Quaternion>
@@ -253,7 +157,6 @@ namespace UnityEngine
                 }
                 return new Vector3(WrapDegrees(a), WrapDegrees(b), WrapDegrees(c));
             }
-            set { this = Euler(value); }
         }
 
         private static float WrapDegrees(double radians)
@@ -352,41 +255,7 @@ namespace UnityEngine
             return new Quaternion((float)qx, (float)qy, (float)qz, (float)qw).normalized;
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
-
-        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
-            double cos = Dot(a, b);
-            if (cos < 0)
-            {
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-                cos = -cos;
-            }
-            if (cos > 0.9995)
-                return LerpUnclamped(a, b, t);
-            double theta = Math.Acos(Math.Min(cos, 1.0));
-            double sin = Math.Sin(theta);
-            float wa = (float)(Math.Sin((1 - t) * theta) / sin);
-            float wb = (float)(Math.Sin(t * theta) / sin);
-            return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb).normalized;
-        }
-
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-
-        private static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
-            if (Dot(a, b) < 0f)
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-            return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).normalized;
-        }
-
         public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return d > 1f - 1e-6f ? 0f : (float)(Math.Acos(d) * 2.0 * (180.0 / Math.PI));
-        }
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -401,9 +270,6 @@ namespace UnityEngine
             Vector3 t = 2f * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
         }
-
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 1f - 1e-6f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 
         public bool Equals(Quaternion other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
         public override bool Equals(object obj) => obj is Quaternion other && Equals(other);
@@ -422,8 +288,6 @@ namespace UnityEngine
         public float m30, m31, m32, m33;
 
         public static Matrix4x4 zero => new Matrix4x4();
-
-        public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
 
         // Column-major index as Unity: index = row + column * 4.
         public float this[int index]
@@ -503,22 +367,10 @@ namespace UnityEngine
             return m;
         }
 
-        public Vector3 MultiplyPoint(Vector3 p)
-        {
-            Vector3 r = MultiplyPoint3x4(p);
-            float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-            return w == 1f || w == 0f ? r : r / w;
-        }
-
         public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
             m00 * p.x + m01 * p.y + m02 * p.z + m03,
             m10 * p.x + m11 * p.y + m12 * p.z + m13,
             m20 * p.x + m21 * p.y + m22 * p.z + m23);
-
-        public Vector3 MultiplyVector(Vector3 v) => new Vector3(
-            m00 * v.x + m01 * v.y + m02 * v.z,
-            m10 * v.x + m11 * v.y + m12 * v.z,
-            m20 * v.x + m21 * v.y + m22 * v.z);
 
         // General inverse by Gauss-Jordan elimination with partial pivoting; zero matrix if singular.
         public Matrix4x4 inverse
@@ -603,9 +455,6 @@ namespace UnityEngine
             return h;
         }
 
-        public static bool operator ==(Matrix4x4 a, Matrix4x4 b) => a.Equals(b);
-        public static bool operator !=(Matrix4x4 a, Matrix4x4 b) => !a.Equals(b);
-
         public override string ToString() => string.Format(CultureInfo.InvariantCulture,
             "{0:F5}\t{1:F5}\t{2:F5}\t{3:F5}\n{4:F5}\t{5:F5}\t{6:F5}\t{7:F5}\n{8:F5}\t{9:F5}\t{10:F5}\t{11:F5}\n{12:F5}\t{13:F5}\t{14:F5}\t{15:F5}\n",
             m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33);
@@ -634,32 +483,12 @@ namespace UnityEngine
         public static Color green => new Color(0f, 1f, 0f, 1f);
         public static Color blue => new Color(0f, 0f, 1f, 1f);
         public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f, 1f);
-        public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
-        public static Color cyan => new Color(0f, 1f, 1f, 1f);
-        public static Color magenta => new Color(1f, 0f, 1f, 1f);
 
         public static Color Lerp(Color a, Color b, float t)
         {
             t = Mathf.Clamp01(t);
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
         }
-
-        public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
-        public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
-        public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
-        public static Color operator *(Color a, float d) => new Color(a.r * d, a.g * d, a.b * d, a.a * d);
-        public static Color operator *(float d, Color a) => new Color(a.r * d, a.g * d, a.b * d, a.a * d);
-        public static Color operator /(Color a, float d) => new Color(a.r / d, a.g / d, a.b / d, a.a / d);
-
-        public static bool operator ==(Color x, Color y)
-        {
-            float dr = x.r - y.r, dg = x.g - y.g, db = x.b - y.b, da = x.a - y.a;
-            return dr * dr + dg * dg + db * db + da * da < 9.999999e-11f;
-        }
-
-        public static bool operator !=(Color x, Color y) => !(x == y);
 
         public bool Equals(Color other) => r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
         public override bool Equals(object obj) => obj is Color other && Equals(other);
@@ -712,61 +541,38 @@ namespace UnityEngine
             m_height = height;
         }
 
-        public float x { get => m_x; set => m_x = value; }
-        public float y { get => m_y; set => m_y = value; }
-        public float width { get => m_width; set => m_width = value; }
-        public float height { get => m_height; set => m_height = value; }
+        public float x { get => m_x; }
+        public float y { get => m_y; }
+        public float width { get => m_width; }
+        public float height { get => m_height; }
 
         public float xMin
         {
             get => Math.Min(m_x, m_x + m_width);
-            set { float oldMax = xMax; m_x = value; m_width = oldMax - value; }
         }
 
         public float xMax
         {
             get => Math.Max(m_x, m_x + m_width);
-            set => m_width = value - m_x;
         }
 
         public float yMin
         {
             get => Math.Min(m_y, m_y + m_height);
-            set { float oldMax = yMax; m_y = value; m_height = oldMax - value; }
         }
 
         public float yMax
         {
             get => Math.Max(m_y, m_y + m_height);
-            set => m_height = value - m_y;
         }
 
         public Vector2 center
         {
             get => new Vector2(m_x + m_width / 2f, m_y + m_height / 2f);
-            set { m_x = value.x - m_width / 2f; m_y = value.y - m_height / 2f; }
-        }
-
-        public Vector2 position
-        {
-            get => new Vector2(m_x, m_y);
-            set { m_x = value.x; m_y = value.y; }
-        }
-
-        public Vector2 size
-        {
-            get => new Vector2(m_width, m_height);
-            set { m_width = value.x; m_height = value.y; }
         }
 
         public bool Contains(Vector2 point) =>
             point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-
-        public bool Contains(Vector3 point) =>
-            point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-
-        public static bool operator ==(Rect a, Rect b) => a.Equals(b);
-        public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
 
         public bool Equals(Rect other) =>
             m_x.Equals(other.m_x) && m_y.Equals(other.m_y) && m_width.Equals(other.m_width) && m_height.Equals(other.m_height);
@@ -789,11 +595,8 @@ namespace UnityEngine
             m_extents = size * 0.5f;
         }
 
-        public Vector3 center { get => m_center; set => m_center = value; }
-        public Vector3 extents { get => m_extents; set => m_extents = value; }
-        public Vector3 size { get => m_extents * 2f; set => m_extents = value * 0.5f; }
-        public Vector3 min { get => m_center - m_extents; set => SetMinMax(value, max); }
-        public Vector3 max { get => m_center + m_extents; set => SetMinMax(min, value); }
+        public Vector3 min { get => m_center - m_extents; }
+        public Vector3 max { get => m_center + m_extents; }
 
         private void SetMinMax(Vector3 min, Vector3 max)
         {
@@ -801,18 +604,7 @@ namespace UnityEngine
             m_center = min + m_extents;
         }
 
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min, hi = max;
-            return point.x >= lo.x && point.x <= hi.x
-                && point.y >= lo.y && point.y <= hi.y
-                && point.z >= lo.z && point.z <= hi.z;
-        }
-
         public void Encapsulate(Vector3 point) => SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-
-        public static bool operator ==(Bounds a, Bounds b) => a.m_center == b.m_center && a.m_extents == b.m_extents;
-        public static bool operator !=(Bounds a, Bounds b) => !(a == b);
 
         public bool Equals(Bounds other) => m_center.Equals(other.m_center) && m_extents.Equals(other.m_extents);
         public override bool Equals(object obj) => obj is Bounds other && Equals(other);
@@ -832,8 +624,8 @@ namespace UnityEngine
             m_direction = direction.normalized;
         }
 
-        public Vector3 origin { get => m_origin; set => m_origin = value; }
-        public Vector3 direction { get => m_direction; set => m_direction = value.normalized; }
+        public Vector3 origin { get => m_origin; }
+        public Vector3 direction { get => m_direction; }
 
         public Vector3 GetPoint(float distance) => m_origin + m_direction * distance;
 
@@ -843,41 +635,14 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
-        public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
         public const float Deg2Rad = (float)(Math.PI / 180.0);
-        public const float Rad2Deg = (float)(180.0 / Math.PI);
         public static readonly float Epsilon = float.Epsilon;
 
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int value) => Math.Abs(value);
 
-        public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
-
-        public static float Min(params float[] values)
-        {
-            if (values == null || values.Length == 0)
-                return 0f;
-            float m = values[0];
-            for (int i = 1; i < values.Length; i++)
-                if (values[i] < m)
-                    m = values[i];
-            return m;
-        }
-
-        public static int Min(params int[] values)
-        {
-            if (values == null || values.Length == 0)
-                return 0;
-            int m = values[0];
-            for (int i = 1; i < values.Length; i++)
-                if (values[i] < m)
-                    m = values[i];
-            return m;
-        }
 
         public static float Max(params float[] values)
         {
@@ -890,73 +655,18 @@ namespace UnityEngine
             return m;
         }
 
-        public static int Max(params int[] values)
-        {
-            if (values == null || values.Length == 0)
-                return 0;
-            int m = values[0];
-            for (int i = 1; i < values.Length; i++)
-                if (values[i] > m)
-                    m = values[i];
-            return m;
-        }
-
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
-        public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
-
-        public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
-
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Tan(float f) => (float)Math.Tan(f);
-        public static float Asin(float f) => (float)Math.Asin(f);
-        public static float Acos(float f) => (float)Math.Acos(f);
-        public static float Atan(float f) => (float)Math.Atan(f);
-        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-        public static float Exp(float power) => (float)Math.Exp(power);
-        public static float Log(float f) => (float)Math.Log(f);
-        public static float Log(float f, float p) => (float)Math.Log(f, p);
-        public static float Floor(float f) => (float)Math.Floor(f);
-        public static float Ceil(float f) => (float)Math.Ceiling(f);
-        public static float Round(float f) => (float)Math.Round(f);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-        public static int RoundToInt(float f) => (int)Math.Round(f);
-        public static float Sign(float f) => f >= 0f ? 1f : -1f;
-
-        public static bool Approximately(float a, float b) =>
-            Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-
-        public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
-
-        public static float PingPong(float t, float length)
-        {
-            t = Repeat(t, length * 2f);
-            return length - Math.Abs(t - length);
-        }
-
-        public static float DeltaAngle(float current, float target)
-        {
-            float delta = Repeat(target - current, 360f);
-            return delta > 180f ? delta - 360f : delta;
-        }
-
-        public static float MoveTowards(float current, float target, float maxDelta) =>
-            Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-
-        public static float SmoothStep(float from, float to, float t)
-        {
-            t = Clamp01(t);
-            t = -2f * t * t * t + 3f * t * t;
-            return to * t + from * (1f - t);
-        }
     }
 
     public static class Random
@@ -975,14 +685,5 @@ namespace UnityEngine
         }
 
         public static float Range(float min, float max) => min + (max - min) * value;
-
-        // max is exclusive; if max < min the result lies in (max, min].
-        public static int Range(int min, int max)
-        {
-            if (min == max)
-                return min;
-            lock (generator)
-                return min < max ? generator.Next(min, max) : generator.Next(max + 1, min + 1);
-        }
     }
 }

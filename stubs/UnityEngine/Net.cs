@@ -17,7 +17,6 @@ namespace UnityEngine
         readonly List<Tuple<string, byte[], string, string>> _files = new List<Tuple<string, byte[], string, string>>();
         readonly string _boundary = "----stand-in-" + Guid.NewGuid().ToString("N");
 
-        public void AddField(string fieldName, string value) { _fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
         public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
         {
             _files.Add(Tuple.Create(fieldName, contents, fileName, mimeType));
@@ -63,7 +62,6 @@ namespace UnityEngine
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
         public bool isDone { get; private set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public string text { get { return bytes == null ? string.Empty : Encoding.UTF8.GetString(bytes); } }
 
         public Texture2D texture

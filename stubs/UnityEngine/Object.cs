@@ -56,26 +56,7 @@ namespace UnityEngine
             }
             return original.MemberwiseClone() as Object;
         }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object o = Instantiate(original);
-            Transform t = o is GameObject ? ((GameObject)o).transform : ((Component)o).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return o;
-        }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in EngineLoop.SceneObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                T c = go.GetComponent<T>();
-                if (c) return c;
-            }
-            return null;
-        }
     }
 
     public sealed class GameObject : Object
@@ -86,7 +67,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -98,7 +78,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)_components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return _active_self; } }
         public bool activeInHierarchy
         {
@@ -108,7 +87,6 @@ namespace UnityEngine
                 return _active_self && (p == null || p.gameObject.activeInHierarchy);
             }
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -158,19 +136,9 @@ namespace UnityEngine
             result.AddRange(go.GetComponents<T>());
             foreach (Transform child in go.transform._children.ToArray()) Collect(child.gameObject, includeInactive, result);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null && (object)c is Object && (Object)(object)c) return c;
-            }
-            return default(T);
-        }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
@@ -190,21 +158,12 @@ namespace UnityEngine
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
 
         public static GameObject Find(string name)
         {
             foreach (GameObject go in EngineLoop.SceneObjects())
             {
                 if (go.activeInHierarchy && go.name == name) return go;
-            }
-            return null;
-        }
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in EngineLoop.SceneObjects())
-            {
-                if (go.activeInHierarchy && go.tag == tag) return go;
             }
             return null;
         }
@@ -287,27 +246,22 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+        public string tag { get { return gameObject.tag; } }
 
         internal virtual void OnCloned() { }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
 
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
 
         public Renderer renderer { get { return gameObject.renderer; } }
         public Camera camera { get { return gameObject.camera; } }
         public Animation animation { get { return gameObject.animation; } }
-        public Collider collider { get { return gameObject.collider; } }
     }
 
     public class Behaviour : Component
@@ -326,7 +280,6 @@ namespace UnityEngine
                 if (_awoken && gameObject.activeInHierarchy) EngineLoop.Call(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled { get { return _enabled && gameObject.activeInHierarchy; } }
     }
 
     public class YieldInstruction { }
@@ -410,23 +363,11 @@ namespace UnityEngine
             object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
             return StartCoroutine((IEnumerator)m.Invoke(this, args), methodName);
         }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in _coroutines.Where(c => c._method == methodName).ToArray()) EngineLoop.Finish(co);
-        }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in _coroutines.Where(c => c._routine == routine).ToArray()) EngineLoop.Finish(co);
-        }
-        public void StopCoroutine(Coroutine co) { if (co != null) EngineLoop.Finish(co); }
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in _coroutines.ToArray()) EngineLoop.Finish(co);
         }
 
         public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time); }
-        public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
     }
 }

@@ -30,16 +30,7 @@ namespace UnityEngine
                 _triangles = (int[])value.Clone();
             }
         }
-        public int vertexCount { get { return _vertices.Length; } }
         public Bounds bounds { get; set; }
-
-        public void Clear()
-        {
-            _vertices = new Vector3[0];
-            _normals = new Vector3[0];
-            _uv = new Vector2[0];
-            _triangles = new int[0];
-        }
 
         public void RecalculateNormals()
         {
@@ -121,7 +112,6 @@ namespace UnityEngine
                 _own_material = true;
             }
         }
-        public Material[] materials { get { return new Material[] { material }; } }
 
         internal override void OnCloned() { _own_material = false; }
     }
@@ -131,7 +121,6 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh;
-        public Transform[] bones;
 
         // Copies the mesh as it stands; this stand-in does no skinning.
         public void BakeMesh(Mesh target)
@@ -178,7 +167,6 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
-        public bool HasProperty(string name) { return _properties.ContainsKey(name); }
         public void SetColor(string name, Color value) { _properties[name] = value; }
         public Color GetColor(string name) { object v; return _properties.TryGetValue(name, out v) ? (Color)v : Color.white; }
         public void SetFloat(string name, float value) { _properties[name] = value; }
@@ -187,7 +175,7 @@ namespace UnityEngine
         public Texture GetTexture(string name) { object v; return _properties.TryGetValue(name, out v) ? (Texture)v : null; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture : Object
     {
@@ -223,7 +211,6 @@ namespace UnityEngine
         }
         public Color[] GetPixels() { return (Color[])_pixels.Clone(); }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) _pixels[y * width + x] = c; }
-        public void SetPixels(Color[] colors) { Array.Copy(colors, _pixels, Math.Min(colors.Length, _pixels.Length)); }
         public void Apply() { }
 
         // The screen of this player is never drawn: what is read is its blank frame.
@@ -319,8 +306,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public bool orthographic;
         public float orthographicSize = 5f;
 
@@ -375,7 +360,7 @@ namespace UnityEngine
     }
 
     // Plays named clips for their length in simulated time; there is no pose to sample.
-    public class Animation : Behaviour, System.Collections.IEnumerable
+    public class Animation : Behaviour
     {
         readonly List<AnimationClip> _clips = new List<AnimationClip>();
         AnimationClip _playing;
@@ -386,8 +371,6 @@ namespace UnityEngine
             clip.name = name;
             _clips.Add(clip);
         }
-        public int GetClipCount() { return _clips.Count; }
-        public System.Collections.IEnumerator GetEnumerator() { return _clips.ToArray().GetEnumerator(); }
 
         public bool Play(string name)
         {
@@ -399,7 +382,6 @@ namespace UnityEngine
         }
         public bool IsPlaying(string name) { return isPlaying && _playing.name == name; }
         public bool isPlaying { get { return _playing != null && Time.time < _started + _playing.length; } }
-        public void Stop() { _playing = null; }
     }
 
     public class AudioClip : Object
@@ -414,15 +396,12 @@ namespace UnityEngine
 
         public void Play() { _started = Time.time; }
         public void Stop() { _started = -1f; }
-        public bool isPlaying { get { return _started >= 0 && clip != null && Time.time < _started + clip.length; } }
     }
 
     public class LineRenderer : Renderer
     {
         Vector3[] _positions = new Vector3[2];
 
-        public void SetVertexCount(int count) { Array.Resize(ref _positions, count); }
         public void SetPosition(int index, Vector3 position) { _positions[index] = position; }
-        public Vector3 GetPosition(int index) { return _positions[index]; }
     }
 }

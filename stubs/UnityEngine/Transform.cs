@@ -21,7 +21,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 pos = position;
@@ -49,15 +48,9 @@ namespace UnityEngine
             if (p != null) p._children.Add(this);
         }
 
-        public Transform root { get { return _parent == null ? this : _parent.root; } }
         public int childCount { get { return _children.Count; } }
         public Transform GetChild(int index) { return _children[index]; }
         public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t._parent) if (t == p) return true;
-            return false;
-        }
 
         // A name, or a path of names separated by '/'.
         public Transform Find(string name)
@@ -132,7 +125,6 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
         public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
         public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
@@ -144,7 +136,5 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers) { localRotation = _local_rotation * Quaternion.Euler(eulers); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 axis, float angle) { localRotation = _local_rotation * Quaternion.AngleAxis(angle, axis); }
-        public void Translate(Vector3 translation) { position += rotation * translation; }
     }
 }
