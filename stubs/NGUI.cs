@@ -30,20 +30,20 @@ public class UISlicedSprite : UISprite
 
 public class UITexture : UIWidget
 {
-    [SerializeField] Material mMaterial;
+    [SerializeField] Material _material;
 
     /// <summary>The material drawn; a plain one is made on first use if none was set.</summary>
     public Material material
     {
         get
         {
-            if (mMaterial == null)
+            if (_material == null)
             {
-                mMaterial = new Material(Shader.Find("Unlit/Transparent Colored"));
+                _material = new Material(Shader.Find("UITexture"));
             }
-            return mMaterial;
+            return _material;
         }
-        set { mMaterial = value; }
+        set { _material = value; }
     }
 }
 
@@ -61,19 +61,19 @@ public class UISlider : MonoBehaviour
     public string change_face_part_low = string.Empty;
     public string change_face_part_high = string.Empty;
 
-    [SerializeField] float mValue = 0.5f;
+    [SerializeField] float _value = 0.5f;
 
     public float sliderValue
     {
-        get { return mValue; }
+        get { return _value; }
         set
         {
             float v = Mathf.Clamp01(value);
-            if (v == mValue)
+            if (v == _value)
             {
                 return;
             }
-            mValue = v;
+            _value = v;
             if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
             {
                 eventReceiver.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
@@ -97,18 +97,18 @@ public class UIPopupList : MonoBehaviour
     public GameObject eventReceiver;
     public string functionName = "OnSelectionChange";
 
-    [SerializeField] string mSelection;
+    [SerializeField] string _selection;
 
     public string selection
     {
-        get { return mSelection; }
+        get { return _selection; }
         set
         {
-            if (mSelection == value)
+            if (_selection == value)
             {
                 return;
             }
-            mSelection = value;
+            _selection = value;
             if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
             {
                 eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
