@@ -816,8 +816,8 @@ public class LoadResource : MonoBehaviour
                 new_hair._type = eAssetType.Hair;
                 if (need_autoskin)
                 {
-                    new_hair.AddAutoSkinMesh();
                     _cloth_init_done = false;
+                    new_hair.AddAutoSkinMesh();
                 }
                 else
                 {

@@ -79,6 +79,19 @@ namespace DressingRoom.Tests
 		}
 
 		[Fact]
+		public void AFittedHairIsDressedAndTheSpinnerStops()
+		{
+			_room.Send("ISiren ChangeHair {\"id\":1,\"url\":\"$BASE/files/hair1.txt\"}",
+				"ISiren ChangeHair {\"id\":42,\"name\":\"Hair B\",\"url\":\"$BASE/files/hair1.txt\",\"hair_autoskin\":1}");
+			GameObject hair = ClothManager._hair_assets[42].GetGameObject();
+			Assert.True(hair.activeSelf);
+			Assert.Equal("Clothes", hair.transform.parent.name);
+			Assert.Equal(Vector3.one, hair.transform.localScale);
+			Assert.False(ClothManager._hair_assets[1].GetGameObject().activeSelf);
+			Assert.False(WaitingControl._is_busy);
+		}
+
+		[Fact]
 		public void AHatHidesTheHairUntilItIsTakenOff()
 		{
 			_room.Send("ISiren ChangeHair {\"id\":1,\"url\":\"$BASE/files/hair1.txt\"}");
