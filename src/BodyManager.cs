@@ -46,6 +46,8 @@ public class BodyManager : MonoBehaviour
     float _foot_angle = 0;
     List<UIChangeSizeSlider> _sliders = new List<UIChangeSizeSlider>();
 
+    // Every object under the body by name, as Start finds them; the first of a name is kept.
+    Dictionary<string, Transform> _parts = new Dictionary<string, Transform>();
     List<SkinnedMeshRenderer> _meshes = new List<SkinnedMeshRenderer>();
     int[] _body_triangles;
     int[] _residual_triangles;
@@ -84,6 +86,10 @@ public class BodyManager : MonoBehaviour
     {
         g_screen_scale = new Vector2(Screen.width / 640f, Screen.height / 960f);
         _front = transform.localRotation;
+        foreach (Transform t in GetComponentsInChildren<Transform>(true))
+        {
+            _parts.TryAdd(t.name, t);
+        }
 
         foreach (string mesh_name in _mesh_names)
         {
@@ -163,14 +169,7 @@ public class BodyManager : MonoBehaviour
 
     Transform Find(string bone_name)
     {
-        foreach (Transform t in GetComponentsInChildren<Transform>(true))
-        {
-            if (t.name == bone_name)
-            {
-                return t;
-            }
-        }
-        return null;
+        return _parts.GetValueOrDefault(bone_name);
     }
 
     static float DefaultSize(BodySize s, int i)
@@ -582,15 +581,15 @@ public class BodyManager : MonoBehaviour
         _meshes[0].sharedMesh.triangles = left;
 
         // Triangle numbers of mesh 0 that are still shown.
-        HashSet<string> kept = new HashSet<string>();
+        HashSet<(int, int, int)> kept = new HashSet<(int, int, int)>();
         for (int i = 0; i < left.Length; i += 3)
         {
-            kept.Add(left[i] + "," + left[i + 1] + "," + left[i + 2]);
+            kept.Add((left[i], left[i + 1], left[i + 2]));
         }
         List<int> residual = new List<int>();
         for (int i = 0; i < _body_triangles.Length; i += 3)
         {
-            if (kept.Contains(_body_triangles[i] + "," + _body_triangles[i + 1] + "," + _body_triangles[i + 2]))
+            if (kept.Contains((_body_triangles[i], _body_triangles[i + 1], _body_triangles[i + 2])))
             {
                 residual.Add(i / 3);
             }

@@ -48,7 +48,7 @@ public class JPGEncoder{
 	public JPGEncoder(Texture2D texture, float quality) {
 		int width = texture.width;
 		int height = texture.height;
-		int q = Clamp((int)System.Math.Round(quality), 1, 100);
+		int q = Mathf.Clamp((int)System.Math.Round(quality), 1, 100);
 		int scale = q < 50 ? 5000 / q : 200 - q * 2;
 		int[] lumQ = ScaleQuant(LumQuant, scale);
 		int[] chromQ = ScaleQuant(ChromQuant, scale);
@@ -79,7 +79,7 @@ public class JPGEncoder{
 						int row = System.Math.Min(by + y, height - 1) * width;
 						for (int x = 0; x < 8; x++) {
 							float v = planes[comp][row + System.Math.Min(bx + x, width - 1)];
-							block[y * 8 + x] = Clamp(v, 0f, 255f) - 128f;
+							block[y * 8 + x] = Mathf.Clamp(v, 0f, 255f) - 128f;
 						}
 					}
 					if (comp == 0)
@@ -183,7 +183,7 @@ public class JPGEncoder{
 					sum += DctCos[v * 8 + y] * rows[y * 8 + u];
 				int i = v * 8 + u;
 				int limit = i == 0 ? 2047 : 1023;
-				coef[i] = Clamp((int)System.Math.Round(sum / quant[i], System.MidpointRounding.AwayFromZero), -limit, limit);
+				coef[i] = Mathf.Clamp((int)System.Math.Round(sum / quant[i], System.MidpointRounding.AwayFromZero), -limit, limit);
 			}
 
 		int diff = coef[0] - prevDc;
@@ -252,7 +252,7 @@ public class JPGEncoder{
 	private static int[] ScaleQuant(int[] table, int scale) {
 		int[] result = new int[64];
 		for (int i = 0; i < 64; i++)
-			result[i] = Clamp((table[i] * scale + 50) / 100, 1, 255);
+			result[i] = Mathf.Clamp((table[i] * scale + 50) / 100, 1, 255);
 		return result;
 	}
 
@@ -290,14 +290,6 @@ public class JPGEncoder{
 				if (!symbols.Contains((byte)(run << 4 | size)))
 					symbols.Add((byte)(run << 4 | size));
 		return symbols.ToArray();
-	}
-
-	private static int Clamp(int v, int min, int max) {
-		return v < min ? min : (v > max ? max : v);
-	}
-
-	private static float Clamp(float v, float min, float max) {
-		return v < min ? min : (v > max ? max : v);
 	}
 
 	// A Huffman table as stored in DHT, with the code and length of every symbol (Annex C).

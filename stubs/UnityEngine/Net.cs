@@ -13,7 +13,6 @@ namespace UnityEngine
 {
     public class WWWForm
     {
-        readonly List<KeyValuePair<string, string>> _fields = new List<KeyValuePair<string, string>>();
         readonly List<Tuple<string, byte[], string, string>> _files = new List<Tuple<string, byte[], string, string>>();
         readonly string _boundary = "----stand-in-" + Guid.NewGuid().ToString("N");
 
@@ -36,12 +35,8 @@ namespace UnityEngine
         {
             get
             {
-                if (_files.Count == 0)
-                    return Encoding.UTF8.GetBytes(string.Join("&", _fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value))));
                 MemoryStream s = new MemoryStream();
                 Action<string> write = text => { byte[] b = Encoding.UTF8.GetBytes(text); s.Write(b, 0, b.Length); };
-                foreach (KeyValuePair<string, string> f in _fields)
-                    write("--" + _boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
                 foreach (Tuple<string, byte[], string, string> f in _files)
                 {
                     write("--" + _boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Item1 + "\"; filename=\"" + f.Item3 + "\"\r\nContent-Type: " + f.Item4 + "\r\n\r\n");
