@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's rendering data: meshes, renderers, materials, shaders and
 // textures as plain data (nothing is drawn), cameras with their real projection, and the
 // animation, audio and line components with their timing. Own code; images decode through
-// StbImageSharp.
+// StbImageSharp and encode through StbImageWriteSharp.
 using System;
 using System.Collections.Generic;
 using StbImageSharp;
@@ -243,61 +243,25 @@ namespace UnityEngine
             return true;
         }
 
-        // A PNG of the pixels: 8-bit RGBA rows from the top, stored through zlib.
+        // A PNG of the pixels, 8-bit RGBA rows from the top, written by StbImageWriteSharp.
         public byte[] EncodeToPNG()
         {
-            System.IO.MemoryStream raw = new System.IO.MemoryStream();
-            for (int y = height - 1; y >= 0; y--)
+            byte[] rgba = new byte[width * height * 4];
+            for (int y = 0; y < height; y++)
             {
-                raw.WriteByte(0);
                 for (int x = 0; x < width; x++)
                 {
-                    Color32 c = GetPixel(x, y);
-                    raw.Write(new byte[] { c.r, c.g, c.b, c.a }, 0, 4);
+                    Color32 c = _pixels[(height - 1 - y) * width + x];
+                    int i = (y * width + x) * 4;
+                    rgba[i] = c.r;
+                    rgba[i + 1] = c.g;
+                    rgba[i + 2] = c.b;
+                    rgba[i + 3] = c.a;
                 }
             }
-            System.IO.MemoryStream z = new System.IO.MemoryStream();
-            using (System.IO.Compression.ZLibStream zs = new System.IO.Compression.ZLibStream(z, System.IO.Compression.CompressionLevel.Fastest, true))
-            {
-                raw.Position = 0;
-                raw.CopyTo(zs);
-            }
             System.IO.MemoryStream png = new System.IO.MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-            byte[] header = new byte[13];
-            WriteInt(header, 0, width);
-            WriteInt(header, 4, height);
-            header[8] = 8;
-            header[9] = 6;
-            WriteChunk(png, "IHDR", header);
-            WriteChunk(png, "IDAT", z.ToArray());
-            WriteChunk(png, "IEND", new byte[0]);
+            new StbImageWriteSharp.ImageWriter().WritePng(rgba, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, png);
             return png.ToArray();
-        }
-
-        static void WriteInt(byte[] b, int at, int v)
-        {
-            b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v;
-        }
-
-        static void WriteChunk(System.IO.Stream s, string type, byte[] data)
-        {
-            byte[] len = new byte[4];
-            WriteInt(len, 0, data.Length);
-            s.Write(len, 0, 4);
-            byte[] body = new byte[4 + data.Length];
-            System.Text.Encoding.ASCII.GetBytes(type).CopyTo(body, 0);
-            data.CopyTo(body, 4);
-            s.Write(body, 0, body.Length);
-            uint crc = 0xffffffff;
-            foreach (byte b in body)
-            {
-                crc ^= b;
-                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xedb88320 ^ (crc >> 1) : crc >> 1;
-            }
-            byte[] c = new byte[4];
-            WriteInt(c, 0, (int)~crc);
-            s.Write(c, 0, 4);
         }
     }
 
