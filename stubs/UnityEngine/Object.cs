@@ -178,9 +178,6 @@ namespace UnityEngine
             {
                 if (pair.Key is Component && !(pair.Key is Transform)) CopyFields((Component)pair.Key, (Component)pair.Value, map);
             }
-            copy.transform.localPosition = original.transform.localPosition;
-            copy.transform.localRotation = original.transform.localRotation;
-            copy.transform.localScale = original.transform.localScale;
             copy.name = original.name + "(Clone)";
             if (copy.activeInHierarchy) EngineLoop.WakeTree(copy);
             return copy;
