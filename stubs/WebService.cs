@@ -1,6 +1,7 @@
 // Stand-in for the dressing room's web service: answers the APIDressingRoomPub paths that WebAccess
 // calls from the JSON files in a data folder, keeps what SaveFacePart posts, takes the screenshot
-// upload (multipart field "fileUpload") and serves the data folder's files, on 127.0.0.1 only.
+// upload (multipart field "fileUpload", read by Microsoft.AspNetCore.WebUtilities) and serves the
+// data folder's files, on 127.0.0.1 only.
 
 using System;
 using System.Collections.Generic;
@@ -12,6 +13,8 @@ using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Threading;
+using Microsoft.AspNetCore.WebUtilities;
+using Microsoft.Net.Http.Headers;
 
 public class DressingRoomWebService
 {
@@ -201,54 +204,35 @@ public class DressingRoomWebService
     /// </summary>
     void Upload(HttpListenerRequest request, HttpListenerResponse response, byte[] body)
     {
-        string boundary = GetBoundary(request.ContentType);
-        if (boundary == null)
+        MediaTypeHeaderValue content_type;
+        if (!MediaTypeHeaderValue.TryParse(request.ContentType, out content_type)
+            || !content_type.MediaType.Equals("multipart/form-data", StringComparison.OrdinalIgnoreCase))
         {
             Reply(response, 400, "text/plain", Encoding.UTF8.GetBytes("not multipart/form-data"));
             return;
         }
-        byte[] delimiter = Encoding.ASCII.GetBytes("--" + boundary);
-        byte[] separator = Encoding.ASCII.GetBytes("\r\n\r\n");
-        byte[] part_end = Encoding.ASCII.GetBytes("\r\n--" + boundary);
-
-        int pos = IndexOf(body, delimiter, 0);
-        while (pos >= 0)
+        MultipartReader reader = new MultipartReader(HeaderUtilities.RemoveQuotes(content_type.Boundary).Value, new MemoryStream(body));
+        MultipartSection section;
+        while ((section = reader.ReadNextSectionAsync().GetAwaiter().GetResult()) != null)
         {
-            int start = pos + delimiter.Length;
-            // "--" right after a delimiter closes the body.
-            if (start + 1 < body.Length && body[start] == '-' && body[start + 1] == '-')
+            ContentDispositionHeaderValue disposition = section.GetContentDispositionHeader();
+            if (disposition != null && HeaderUtilities.RemoveQuotes(disposition.Name).Value == "fileUpload")
             {
-                break;
-            }
-            int header_end = IndexOf(body, separator, start);
-            if (header_end < 0)
-            {
-                break;
-            }
-            int data_start = header_end + separator.Length;
-            int data_end = IndexOf(body, part_end, data_start);
-            if (data_end < 0)
-            {
-                break;
-            }
-            string headers = Encoding.UTF8.GetString(body, start, header_end - start);
-            if (HeaderParam(headers, "name") == "fileUpload")
-            {
-                string extension = Path.GetExtension(HeaderParam(headers, "filename") ?? string.Empty);
+                string extension = Path.GetExtension(HeaderUtilities.RemoveQuotes(disposition.FileName).Value ?? string.Empty);
                 if (extension == string.Empty)
                 {
                     extension = ".jpg";
                 }
-                string url = SaveUpload(body, data_start, data_end - data_start, extension);
-                ReplyJson(response, new JsonObject { ["url"] = url });
+                MemoryStream data = new MemoryStream();
+                section.Body.CopyTo(data);
+                ReplyJson(response, new JsonObject { ["url"] = SaveUpload(data.ToArray(), extension) });
                 return;
             }
-            pos = data_end + 2;
         }
         Reply(response, 400, "text/plain", Encoding.UTF8.GetBytes("no fileUpload part"));
     }
 
-    string SaveUpload(byte[] body, int offset, int count, string extension)
+    string SaveUpload(byte[] data, string extension)
     {
         string dir = Path.Combine(_data_dir, "uploads");
         Directory.CreateDirectory(dir);
@@ -259,68 +243,8 @@ public class DressingRoomWebService
             name = "ss_" + _upload_count + extension;
         }
         while (File.Exists(Path.Combine(dir, name)));
-        using (FileStream file = new FileStream(Path.Combine(dir, name), FileMode.CreateNew))
-        {
-            file.Write(body, offset, count);
-        }
+        File.WriteAllBytes(Path.Combine(dir, name), data);
         return _base_url + FilesPrefix + "uploads/" + name;
-    }
-
-    static string GetBoundary(string content_type)
-    {
-        if (content_type == null || !content_type.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase))
-        {
-            return null;
-        }
-        foreach (string piece in content_type.Split(';'))
-        {
-            string p = piece.Trim();
-            if (p.StartsWith("boundary=", StringComparison.OrdinalIgnoreCase))
-            {
-                return p.Substring("boundary=".Length).Trim('"');
-            }
-        }
-        return null;
-    }
-
-    /// <summary>
-    /// Value of name="..." (or filename="...") in a part's Content-Disposition header, or null.
-    /// </summary>
-    static string HeaderParam(string headers, string param)
-    {
-        foreach (string line in headers.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries))
-        {
-            if (!line.StartsWith("Content-Disposition:", StringComparison.OrdinalIgnoreCase))
-            {
-                continue;
-            }
-            foreach (string piece in line.Split(';'))
-            {
-                string p = piece.Trim();
-                if (p.StartsWith(param + "=", StringComparison.OrdinalIgnoreCase))
-                {
-                    return p.Substring(param.Length + 1).Trim('"');
-                }
-            }
-        }
-        return null;
-    }
-
-    static int IndexOf(byte[] data, byte[] pattern, int from)
-    {
-        for (int i = from; i <= data.Length - pattern.Length; i++)
-        {
-            int j = 0;
-            while (j < pattern.Length && data[i + j] == pattern[j])
-            {
-                j++;
-            }
-            if (j == pattern.Length)
-            {
-                return i;
-            }
-        }
-        return -1;
     }
 
     /// <summary>
