@@ -146,10 +146,7 @@ public class iTween : MonoBehaviour
         else
         {
             elapsed = 0f;
-            if (loopType == LoopType.pingPong)
-            {
-                reverse = !reverse;
-            }
+            reverse = !reverse;
         }
         SendComplete();
     }
