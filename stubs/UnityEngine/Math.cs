@@ -372,52 +372,22 @@ namespace UnityEngine
             m10 * p.x + m11 * p.y + m12 * p.z + m13,
             m20 * p.x + m21 * p.y + m22 * p.z + m23);
 
-        // General inverse by Gauss-Jordan elimination with partial pivoting; zero matrix if singular.
+        // The general inverse, by System.Numerics; zero matrix if singular.
         public Matrix4x4 inverse
         {
             get
             {
-                double[,] a = new double[4, 8];
-                for (int r = 0; r < 4; r++)
+                System.Numerics.Matrix4x4 n = new System.Numerics.Matrix4x4(
+                    m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33);
+                if (!System.Numerics.Matrix4x4.Invert(n, out n))
+                    return zero;
+                return new Matrix4x4
                 {
-                    for (int c = 0; c < 4; c++)
-                        a[r, c] = this[r, c];
-                    a[r, r + 4] = 1.0;
-                }
-                for (int col = 0; col < 4; col++)
-                {
-                    int pivot = col;
-                    for (int r = col + 1; r < 4; r++)
-                        if (Math.Abs(a[r, col]) > Math.Abs(a[pivot, col]))
-                            pivot = r;
-                    if (Math.Abs(a[pivot, col]) < 1e-30)
-                        return zero;
-                    if (pivot != col)
-                    {
-                        for (int c = 0; c < 8; c++)
-                        {
-                            double tmp = a[col, c];
-                            a[col, c] = a[pivot, c];
-                            a[pivot, c] = tmp;
-                        }
-                    }
-                    double inv = 1.0 / a[col, col];
-                    for (int c = 0; c < 8; c++)
-                        a[col, c] *= inv;
-                    for (int r = 0; r < 4; r++)
-                    {
-                        if (r == col || a[r, col] == 0.0)
-                            continue;
-                        double f = a[r, col];
-                        for (int c = 0; c < 8; c++)
-                            a[r, c] -= f * a[col, c];
-                    }
-                }
-                Matrix4x4 m = new Matrix4x4();
-                for (int r = 0; r < 4; r++)
-                    for (int c = 0; c < 4; c++)
-                        m[r, c] = (float)a[r, c + 4];
-                return m;
+                    m00 = n.M11, m01 = n.M12, m02 = n.M13, m03 = n.M14,
+                    m10 = n.M21, m11 = n.M22, m12 = n.M23, m13 = n.M24,
+                    m20 = n.M31, m21 = n.M32, m22 = n.M33, m23 = n.M34,
+                    m30 = n.M41, m31 = n.M42, m32 = n.M43, m33 = n.M44
+                };
             }
         }
 
