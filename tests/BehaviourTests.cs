@@ -3,7 +3,6 @@ using Xunit;
 
 namespace DressingRoom.Tests
 {
-	[Collection("Scene")]
 	public class BehaviourTests
 	{
 		static void Near(Vector3 expected, Vector3 actual)

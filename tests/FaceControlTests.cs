@@ -1,11 +1,8 @@
-using System.IO;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
 namespace DressingRoom.Tests
 {
-	[Collection("Scene")]
 	public class FaceControlTests
 	{
 		static readonly string[] Popups = { "EyeBrow", "Eye", "Ear", "Nose", "Face", "Mouse" };
@@ -63,11 +60,6 @@ namespace DressingRoom.Tests
 			return fc._part_parents[part].transform.GetChild(index).GetComponent<UISlider>();
 		}
 
-		static string PlayerData([CallerFilePath] string file = "")
-		{
-			return Path.Combine(Path.GetDirectoryName(file), "..", "player", "data");
-		}
-
 		[Fact]
 		public void SaveHeadThenLoadHeadRestoresSlidersTexturesSkinAndHair()
 		{
@@ -98,7 +90,7 @@ namespace DressingRoom.Tests
 		public void CatalogueSelectionSetsTheOptionsSlidersAndSaveFacePartPosts()
 		{
 			EngineLoop.Reset();
-			DressingRoomWebService service = new DressingRoomWebService(PlayerData(), 0);
+			DressingRoomWebService service = new DressingRoomWebService(HostFixture.DataDir(), 0);
 			Make<WebAccess>("WebAccess").BaseUrl = service.Start();
 			try
 			{

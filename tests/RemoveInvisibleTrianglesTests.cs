@@ -7,12 +7,6 @@ using Xunit;
 
 namespace DressingRoom.Tests
 {
-	// AutoSkinMesh keeps its init callback and ModelData its bodies in statics, so these tests run
-	// apart from the others.
-	[CollectionDefinition(nameof(RemoveInvisibleTrianglesTests), DisableParallelization = true)]
-	public class RemoveInvisibleTrianglesCollection { }
-
-	[Collection(nameof(RemoveInvisibleTrianglesTests))]
 	public class RemoveInvisibleTrianglesTests
 	{
 		// Flat grid in the plane z, step 1, facing +z (outside), cols x rows quads from (x0, y0).
