@@ -23,9 +23,12 @@ public class FollowPosition : MonoBehaviour {
 
     private void Start() {
         // If the assigned target is not the named one, a descendant with that name is searched
-        // for, inactive ones included; no match leaves the target null.
+        // for, inactive ones included; no match keeps the assigned target.
         if (_target.name != _target_name) {
-            _target = GetChild(_target, _target_name);
+            Transform named = GetChild(_target, _target_name);
+            if (named != null) {
+                _target = named;
+            }
         }
 
         // A per-axis scale of 1 follows the target fully and 0 keeps the current position; 0.5

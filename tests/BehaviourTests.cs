@@ -20,11 +20,26 @@ namespace DressingRoom.Tests
 			follow._target = target;
 			follow._target_name = "target";
 			follow._follow_position_scale = new Vector3(0.5f, 0f, 1f);
+			// A name that no descendant carries keeps the assigned target.
+			FollowPosition unnamed = new GameObject("unnamed", typeof(FollowPosition)).GetComponent<FollowPosition>();
+			unnamed._target = target;
+			unnamed._target_name = "hand";
 			EngineLoop.Frame();
 			target.position = new Vector3(10f, 10f, 10f);
 			EngineLoop.Frame();
 			// x halfway to target-minus-offset (11), y kept, z fully followed.
 			Near(new Vector3(6f, 2f, 13f), follow.transform.position);
+			Near(new Vector3(10f, 10f, 10f), unnamed.transform.position);
+		}
+
+		[Fact]
+		public void AutoRotateTurnsSteadilyPastNinetyDegrees()
+		{
+			EngineLoop.Reset();
+			AutoRotate rotate = new GameObject("turning", typeof(AutoRotate)).GetComponent<AutoRotate>();
+			rotate.Speed = new Vector3(60f, 0f, 0f);
+			for (int i = 0; i < 60; i++) EngineLoop.Frame();
+			Near(Quaternion.Euler(120f, 0f, 0f) * Vector3.forward, rotate.transform.rotation * Vector3.forward);
 		}
 
 		[Fact]
