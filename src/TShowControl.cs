@@ -22,9 +22,10 @@ public class TShowControl : MonoBehaviour {
     public AudioClip[] _audios;
     public int _audio_index;
     /// <summary>
-    /// Step counter for the CameraPath clips; Update advances it while it is 3 or less.
+    /// Step counter for the CameraPath clips; Update advances it while it is 3 or less. It starts
+    /// past the last clip, so nothing plays until StartTShow.
     /// </summary>
-    int _camera_step = 1;
+    int _camera_step = 4;
 
     public Transform _camera;
     public Animation _camera_anim;
@@ -157,12 +158,12 @@ public class TShowControl : MonoBehaviour {
     // Update is called once per frame
 	void Update () 
     {
-        // When step 3 has ended, OnAnimOver runs on every frame from then on, because step stays
-        // at 3 until StartTShow resets it.
+        // When step 3 has ended, OnAnimOver runs once: step moves past 3 until StartTShow resets it.
         if (_camera_anim.isPlaying == false && _camera_step <= 3)
         {
             if (_camera_step == 3)
             {
+                _camera_step++;
                 OnAnimOver();
             }
             else

@@ -70,6 +70,10 @@ namespace DressingRoom.Tests
 		{
 			Vector3 camera = TShowControl.Instance._camera.position;
 			int over = _room.Count("OnTShowOver");
+			// A stage that is shown without GoTShow plays no camera clip.
+			BodyControl.Instance._TShow_obj.SetActive(true);
+			_room.Send("wait 1");
+			Assert.False(TShowControl.Instance._camera_anim.isPlaying);
 			_room.Send("ISiren GoTShow");
 			Assert.True(BodyControl.Instance._TShow_obj.activeSelf);
 			_room.Send("wait 10", "ISiren StopTShow");
