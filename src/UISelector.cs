@@ -246,8 +246,10 @@ public class UISelector
 
             if (_current_index != -1 && _items[_current_index]._color_name.Length > 1)
             {
+                // A press before ClothManager holds the loaded cloth changes nothing.
                 if (GUI.Button(new Rect(_rect.x + clear_width + center_button_width + space + 4, _rect.y, 64 * BodyManager.g_screen_scale.x, _rect.height),
-                    _items[_current_index]._color_name[_items[_current_index]._color_index]))
+                    _items[_current_index]._color_name[_items[_current_index]._color_index])
+                    && ClothManager._clothes.ContainsKey(_items[_current_index]._id))
                 {
                     // Colour index wraps, for example 3 colours: 2 goes to 0.
                     _items[_current_index]._color_index++;
@@ -280,7 +282,18 @@ public class UISelector
 
     public void Remove(ClothInfo item)
     {
+        // An item before the current one moves it down; removing the current one leaves nothing
+        // selected.
+        int index = _items.IndexOf(item);
         _items.Remove(item);
+        if (index != -1 && index < _current_index)
+        {
+            _current_index--;
+        }
+        else if (index == _current_index)
+        {
+            _current_index = -1;
+        }
     }
 
     public void Select(Cloth item)
@@ -291,7 +304,7 @@ public class UISelector
         }
         else
         {
-            // If no url matches, i ends equal to the count, which is past the last index.
+            // If no url matches, i ends equal to the count and nothing is selected.
             int i = 0;
             foreach (ClothInfo info in _items)
             {
@@ -299,7 +312,7 @@ public class UISelector
                     break;
                 i++;
             }
-            _current_index = i;
+            _current_index = i < _items.Count ? i : -1;
         }
     }
 
