@@ -14,9 +14,7 @@ public class AutoRotate : MonoBehaviour
 	/// </summary>
 	void Update() 
 	{
-		Vector3 ea = this.transform.localEulerAngles;
-		ea += Speed * Time.deltaTime;
-		this.transform.localEulerAngles = ea;
+		this.transform.Rotate(Speed * Time.deltaTime);
 	}
 	
 }

@@ -12,8 +12,6 @@ namespace UnityEngine
         Vector3 _local_position = Vector3.zero;
         Quaternion _local_rotation = Quaternion.identity;
         Vector3 _local_scale = Vector3.one;
-        Vector3 _euler_hint;
-        bool _has_euler_hint;
 
         public Transform parent
         {
@@ -70,19 +68,14 @@ namespace UnityEngine
         public Quaternion localRotation
         {
             get { return _local_rotation; }
-            set { _local_rotation = value; _has_euler_hint = false; }
+            set { _local_rotation = value; }
         }
         public Vector3 localScale { get { return _local_scale; } set { _local_scale = value; } }
 
         public Vector3 localEulerAngles
         {
-            get { return _has_euler_hint ? _euler_hint : _local_rotation.eulerAngles; }
-            set
-            {
-                _local_rotation = Quaternion.Euler(value);
-                _euler_hint = value;
-                _has_euler_hint = true;
-            }
+            get { return _local_rotation.eulerAngles; }
+            set { _local_rotation = Quaternion.Euler(value); }
         }
 
         public Matrix4x4 localToWorldMatrix
