@@ -68,6 +68,7 @@ public class BodyControl : MonoBehaviour
 	public Renderer _TShow_renderer = null;
 	public Renderer _TShow_Door_renderer = null;
 	public GameObject _TShow_obj = null;
+	Texture2D _TShow_texture = null;
 
     // DressingRoom object
 	public GameObject _dressing_room_ui = null;
@@ -854,12 +855,15 @@ public class BodyControl : MonoBehaviour
     // Set image on T-stage
 	public void SetTShowImage(string path)
 	{
-		// The 0×0 texture is resized by LoadImage. The same texture is then shared by the stage
-		// and door renderers.
+		// The 0×0 texture is made once and resized by each LoadImage. The same texture is shared
+		// by the stage and door renderers.
 		byte[] a = AssetInfo.GetBytesFromFile(path);
-		Texture2D t = new Texture2D(0, 0);
-		t.LoadImage(a);
-        _TShow_renderer.material.mainTexture = t;
-        _TShow_Door_renderer.material.mainTexture = t;
+		if (_TShow_texture == null)
+		{
+			_TShow_texture = new Texture2D(0, 0);
+		}
+		_TShow_texture.LoadImage(a);
+        _TShow_renderer.material.mainTexture = _TShow_texture;
+        _TShow_Door_renderer.material.mainTexture = _TShow_texture;
 	}
 }

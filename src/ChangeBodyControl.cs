@@ -22,7 +22,7 @@ public class ChangeBodyControl : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            if (Input.mousePosition.y > Screen.width * 1.0f / 5.0f)
+            if (Input.mousePosition.y > Screen.height * 1.0f / 5.0f)
             {
                 _enter_rotate = true;
                 _pre_mouse_position = Input.mousePosition;
@@ -46,7 +46,7 @@ public class ChangeBodyControl : MonoBehaviour
                 tEuler.x -= 360f;
             }
             tEuler.x = Mathf.Clamp(tEuler.x, -10, 10);
-            _cur_face_trans.eulerAngles = tEuler;
+            _cur_face_trans.localEulerAngles = tEuler;
             // The drag origin is reset each frame so only the latest movement is applied.
             _pre_mouse_position = Input.mousePosition;
         }

@@ -54,10 +54,10 @@ public class ClothColorControl : MonoBehaviour {
         string green = name.Substring(2, 2);
         string blue = name.Substring(4, 2);
 
-        // Divides by 256, so "ff" gives 255/256 (about 0.996), not 1.0.
-        float r = (int.Parse(red, System.Globalization.NumberStyles.HexNumber) / 256.0f);
-        float g = (int.Parse(green, System.Globalization.NumberStyles.HexNumber) / 256.0f);
-        float b = (int.Parse(blue, System.Globalization.NumberStyles.HexNumber) / 256.0f);
+        // Divides by 255, as ColorToString multiplies, so "ff" gives 1.0.
+        float r = (int.Parse(red, System.Globalization.NumberStyles.HexNumber) / 255.0f);
+        float g = (int.Parse(green, System.Globalization.NumberStyles.HexNumber) / 255.0f);
+        float b = (int.Parse(blue, System.Globalization.NumberStyles.HexNumber) / 255.0f);
 
         return new Color(r, g, b);
     }

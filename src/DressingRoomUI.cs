@@ -406,8 +406,9 @@ public class DressingRoomUI : MonoBehaviour
     public void ShowWaiting(Renderer r)
     {
         r.enabled = true;
-        // Stopping first keeps a running fade from fighting the new one; alpha snaps to 0, then
+        // A pending switch-off from HideWaiting is cancelled. Stopping first keeps a running fade from fighting the new one; alpha snaps to 0, then
         // fades to 0.5 over 0.2 s.
+        StopCoroutine("HideObj");
         iTween.Stop(r.gameObject);
         iTween.ColorTo(r.gameObject, iTween.Hash(
             "a", 0, "time", 0.0f));
@@ -421,7 +422,7 @@ public class DressingRoomUI : MonoBehaviour
         iTween.ColorTo(r.gameObject, iTween.Hash(
             "a", 0, "time", 0.2f));
         // The renderer is switched off only after the 0.2 s fade-out, matching the fade time.
-        StartCoroutine(HideObj(r));
+        StartCoroutine("HideObj", r);
     }
 
     IEnumerator HideObj(Renderer obj)

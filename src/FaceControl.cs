@@ -228,9 +228,7 @@ public class FaceControl : MonoBehaviour
             }
             // Pitch stays within ±10 degrees; yaw is free.
             euler.x = Mathf.Clamp(euler.x, -10f, 10f);
-            // Written as world angles though read as local; the two agree only while the parent
-            // has no rotation.
-            _cur_face_trans.eulerAngles = euler;
+            _cur_face_trans.localEulerAngles = euler;
             
             _pre_mouse_position = Input.mousePosition;
         }
@@ -246,6 +244,7 @@ public class FaceControl : MonoBehaviour
         {
             _part_parents[i].SetActive(false);
             _btn_lbs[i].color = Color.white;
+            _btn_sprite[i].GetComponent<UISlicedSprite>().color = Color.white;
             UIButtonColor btn_color = _btn_sprite[i].parent.GetComponent<UIButtonColor>();
             btn_color.enabled = true;
         }

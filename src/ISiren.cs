@@ -399,10 +399,7 @@ public class ISiren : MonoBehaviour
 		while (!System.IO.File.Exists(file) && t > 0)
 		{
 			yield return new WaitForSeconds(0.2f);
-			// The budget shrinks by a single frame's deltaTime per 0.2 s wait, so the 5.0 budget
-			// lasts much longer than 5 seconds of real time. At 60 fps each pass takes off about
-			// 0.017.
-			t-=Time.deltaTime;
+			t-=0.2f;
 		}
 		if (t <= 0)
 		{

@@ -14,11 +14,11 @@ namespace DressingRoom.Tests
         }
 
         [Fact]
-        public void StringToColor_DividesBy256_WhiteForWrongLength_ThrowsOnBadHex()
+        public void StringToColor_DividesBy255_WhiteForWrongLength_ThrowsOnBadHex()
         {
             Color c = ClothColorControl.StringToColor("ff8000");
-            Assert.Equal(255f / 256f, c.r);
-            Assert.Equal(0.5f, c.g);
+            Assert.Equal(1f, c.r);
+            Assert.Equal(128f / 255f, c.g);
             Assert.Equal(0f, c.b);
             Assert.Equal(Color.white, ClothColorControl.StringToColor("fff"));
             Assert.Equal(Color.white, ClothColorControl.StringToColor("ff00000"));

@@ -71,7 +71,7 @@ namespace DressingRoom.Tests
 		public void GarmentColoursAreListedAndChanged()
 		{
 			_room.Send("ISiren AddCloth " + HostFixture.Cloth(2, "jacket.txt", 0, 300, 1), "ISiren GetClothColorList {\"id\":2}");
-			Assert.Equal("[2,\"cb2121\",\"2143cb\"]", _room.Last("OnGetClothColorList retrn Json:"));
+			Assert.Equal("[2,\"cc2222\",\"2244cc\"]", _room.Last("OnGetClothColorList retrn Json:"));
 			_room.Send("ISiren ChangeClothColor {\"id\":2,\"color_name\":\"2244cc\"}");
 			Assert.Equal(ClothColorControl.StringToColor("2244cc"), ClothManager._clothes[2].GetGameObject().renderer.material.color);
 		}

@@ -360,6 +360,10 @@ namespace UnityEngine
             object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
             return StartCoroutine((IEnumerator)m.Invoke(this, args), methodName);
         }
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine co in _coroutines.ToArray()) if (co._method == methodName) EngineLoop.Finish(co);
+        }
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in _coroutines.ToArray()) EngineLoop.Finish(co);
