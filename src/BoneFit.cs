@@ -44,11 +44,10 @@ public class BoneFit : MonoBehaviour {
             _the_transform = this.transform;
         }
 
-        // Moves the bone back by the previous offset along its own right and up axes before the
-        // new offset is stored.
-        if (_offset != Vector3.zero) {
-            _the_transform.position -= this.transform.right * _offset.x;
-            _the_transform.position -= this.transform.up * _offset.y;
+        // Puts the bone back where Start found it, which SelfUpdate's offset was added to, before
+        // the new offset is stored.
+        if (_offset != Vector3.zero && _inited) {
+            _the_transform.localPosition = _orig_pos;
         }
         _offset = offset;
        

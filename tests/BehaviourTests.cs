@@ -60,5 +60,22 @@ namespace DressingRoom.Tests
 			bone.SetScaleAdditional(new Vector3(1f, 2f, 1f));
 			Near(new Vector3(1f, 2f, 1f), bone.transform.localScale);
 		}
+
+		[Fact]
+		public void BoneFitOffsetSetBackToZeroPutsTheBoneBack()
+		{
+			EngineLoop.Reset();
+			Transform parent = new GameObject("parent").transform;
+			parent.localScale = Vector3.one * 2f;
+			BoneFit bone = new GameObject("bone", typeof(BoneFit)).GetComponent<BoneFit>();
+			bone.transform.parent = parent;
+			bone.transform.localPosition = new Vector3(1f, 2f, 3f);
+			bone.transform.localEulerAngles = new Vector3(0f, 0f, 90f);
+			EngineLoop.Frame();
+			bone.SetOffset(new Vector3(0.5f, 0f, 0f));
+			Near(new Vector3(1.5f, 2f, 3f), bone.transform.localPosition);
+			bone.SetOffset(Vector3.zero);
+			Near(new Vector3(1f, 2f, 3f), bone.transform.localPosition);
+		}
 	}
 }
