@@ -410,6 +410,11 @@ public class MeshCollision {
         }
 		else{
 			int[] curr_linkIndex = curr_mesh.linkIndex;
+            // Every vertex index used by the remaining triangles; vertices outside it are never moved.
+            foreach (var i in curr_triangles)
+            {
+                tmp_curr_t.Add(i);
+            }
             foreach (AutoSkinMesh other_mesh in other_meshs)
             {
                 Vector3[] other_vertices = other_mesh.init_vertices;
@@ -720,11 +725,12 @@ public class MeshCollision {
                     break;
                 }
             }
-            // The vertex moves only when the hit ahead is nearer than the hit behind. Example:
-            // hits at -3 and 1 move it by 1 + mEpsilon along the normal.
+            // The vertex moves only when the hit ahead is nearer than the hit behind. t counts in
+            // lengths of the summed normal. Example: with a normal of length 2, hits at -3 and 1
+            // move it by 2 + mEpsilon along the normal.
             if (Mathf.Abs(t1) > Mathf.Abs(t2))
             {
-                cloth_v[pos] = (t2 + mEpsilon) * curr_n[pos].normalized + cloth_v[pos];
+                cloth_v[pos] = (t2 * curr_n[pos].magnitude + mEpsilon) * curr_n[pos].normalized + cloth_v[pos];
             }
         }
     }

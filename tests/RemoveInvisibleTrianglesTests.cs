@@ -49,14 +49,14 @@ namespace DressingRoom.Tests
 		}
 
 		// Inner garment: x 0..10, y 50..60 at z = 0. Outer patch: x -1.5..5.5, y 49.5..60.5 at
-		// z = 1.5, so it covers the inner columns x = 0..5 and leaves x = 6..10 uncovered.
-		static (AutoSkinMesh inner, AutoSkinMesh outer) Dress(string outer_shader)
+		// z = 1.5 (or outer_z), so it covers the inner columns x = 0..5 and leaves x = 6..10 uncovered.
+		static (AutoSkinMesh inner, AutoSkinMesh outer) Dress(string outer_shader, float outer_z = 1.5f)
 		{
 			GameObject body = new GameObject("body");
 			body.AddComponent<SkinnedMeshRenderer>().sharedMesh = Grid(-3f, 47f, 16, 16, -1f);
 			ModelData._model_data[eModelType.Female] = new ModelData(new List<SkinnedMeshRenderer> { body.GetComponent<SkinnedMeshRenderer>() }, eModelType.Female);
 			AutoSkinMesh inner = Garment("inner", Grid(0f, 50f, 10, 10, 0f), "Diffuse");
-			AutoSkinMesh outer = Garment("outer", Grid(-1.5f, 49.5f, 7, 11, 1.5f), outer_shader);
+			AutoSkinMesh outer = Garment("outer", Grid(-1.5f, 49.5f, 7, 11, outer_z), outer_shader);
 			WaitBound(inner, outer);
 			return (inner, outer);
 		}
@@ -98,6 +98,46 @@ namespace DressingRoom.Tests
 			Assert.Same(inner.init_triangles, left);
 			Assert.Empty(intersect_t);
 			Assert.Empty(invisible);
+		}
+
+		[Fact]
+		public void PointModeExtrusionPushesVerticesBackBehindAPatchTheyPokeThrough()
+		{
+			AutoSkinMesh.eMode = AutoSkinMesh.LinkMode.ePoint;
+			try
+			{
+				// The patch lies 0.5 behind the inner garment, so covered vertices go 1.5 back.
+				var (inner, outer) = Dress("Diffuse", -0.5f);
+				Vector3[] v = inner.init_vertices;
+
+				Dictionary<int, Vector3> shift = MeshCollision.MeshExtrusion(inner, inner.init_triangles, new[] { outer }, new List<int>(), new Dictionary<int, float>(), new int[0]);
+
+				Assert.Equal(Enumerable.Range(0, v.Length).Where(i => v[i].x <= 5f), shift.Keys.OrderBy(i => i));
+				Assert.All(shift.Values, d => Assert.True(Vector3.Distance(new Vector3(0f, 0f, -1.5f), d) < 1e-3f));
+			}
+			finally
+			{
+				AutoSkinMesh.eMode = AutoSkinMesh.LinkMode.ePlane;
+			}
+		}
+
+		[Fact]
+		public void ClothBetweenBodySurfacesMovesOntoTheNearerOne()
+		{
+			// Body surfaces at z = -1 (ahead along the cloth normal, -z) and z = 3 (behind).
+			Vector3[] body_v = { new Vector3(-10f, -10f, -1f), new Vector3(30f, -10f, -1f), new Vector3(-10f, 30f, -1f),
+				new Vector3(-10f, -10f, 3f), new Vector3(30f, -10f, 3f), new Vector3(-10f, 30f, 3f) };
+			int[] body_t = { 0, 1, 2, 3, 4, 5 };
+			// A cloth triangle of side 2 at z = 0, so its summed normals are 4 long; the two loose
+			// vertices only widen the cloth's z range to take in both surfaces.
+			Vector3[] cloth_v = { new Vector3(0f, 0f, 0f), new Vector3(2f, 0f, 0f), new Vector3(0f, 2f, 0f),
+				new Vector3(50f, 50f, -10f), new Vector3(50f, 50f, 10f) };
+			int[] cloth_t = { 0, 1, 2 };
+
+			MeshCollision.CorrectClothMeshByBody(body_v, body_t, new Vector3[6], cloth_v, cloth_t, new Vector3[5]);
+
+			for (int i = 0; i < 3; i++)
+				Assert.Equal(-1f, cloth_v[i].z, 3);
 		}
 	}
 }
