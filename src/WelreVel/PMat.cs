@@ -43,9 +43,10 @@ namespace WelreVel
         {
             Debug.LogWarning("----------------DupMaterial----------------------------------------------------------------------");
             assets = new UnityEngine.Object[0];
-            // On the first call, the pools are filled with 20 rgb materials and 20 rgba materials
-            // loaded from asset bundles in Resources.
-            if (!_inited)
+            // On the first call, and whenever the requested pool is empty (all taken, or the holder
+            // was destroyed), both pools get 20 more rgb and 20 more rgba materials loaded from
+            // asset bundles in Resources.
+            if (!_inited || PMatHolder.it.Peek(reqOpacityProcess) == null)
             {
                 int maxsize = 20;
                 for (int i = 0; i < maxsize; i++)
@@ -82,8 +83,6 @@ namespace WelreVel
                 _inited = true;
             }
             ProceduralMaterial m = null;
-            // This returns null when the pool is empty, and SetData then fails when it sets the
-            // shader.
             m = PMatHolder.it.Pop(reqOpacityProcess);
             return m;
         }
@@ -159,7 +158,7 @@ public class PMatHolder : MonoBehaviour
 
     void Awake()
     {
-        hideFlags = HideFlags.HideInHierarchy;
+        gameObject.hideFlags = HideFlags.HideInHierarchy;
         // The pool survives scene loads; hiding it keeps it out of the hierarchy view.
         DontDestroyOnLoad(this);
     }
