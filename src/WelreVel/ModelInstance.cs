@@ -25,8 +25,8 @@ namespace WelreVel
                     _mat_ins = value;
                     if (value != null)
                     {
-                        // An inactive object only stores the instance; the material is set and the
-                        // reference is recorded only if the object is active in the hierarchy.
+                        // The material is set and the reference recorded either way; an inactive
+                        // object gets its textures built by OnEnable when it becomes active.
                         if (gameObject.activeInHierarchy)
                         {
                             var timeBef = Time.realtimeSinceStartup;
@@ -34,6 +34,11 @@ namespace WelreVel
                             _mat_ins.Reference(this);
                             _mat_ins.ReUse(this);
                             Debug.Log(Time.realtimeSinceStartup - timeBef);
+                        }
+                        else
+                        {
+                            renderer.sharedMaterial = _mat_ins.material;
+                            _mat_ins.Reference(this);
                         }
 
                     }
