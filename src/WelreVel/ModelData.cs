@@ -79,8 +79,11 @@ namespace WelreVel
                 shader = __shaders[(int)config.shaderType];
             }
             // The streams are rewound because each Instantiate call reads them again from the
-            // start.
-            _texture_rgb.Position = 0;
+            // start. A package without an rgb texture gets no texture instance.
+            if (_texture_rgb != null)
+            {
+                _texture_rgb.Position = 0;
+            }
             byte[] alphaDatas = null;
             if (_texture_alpha != null)
             {
@@ -94,7 +97,7 @@ namespace WelreVel
                 limitSize = new Vector2(limitWidth, limitHeight);
             }
             var renders = obj.GetComponentsInChildren<Renderer>();
-            if (renders.Length != 0)
+            if (renders.Length != 0 && _texture_rgb != null)
             {
                 // One texture instance is shared by every renderer in the model; each renderer
                 // holds a reference to it through a ModelTextureUsed component.
