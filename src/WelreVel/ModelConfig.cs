@@ -49,7 +49,7 @@ namespace WelreVel
             // + 6 + 4 = 98 bytes; any other length is rejected before parsing.
             if (stream.Length != BaseSize + nameLen + colorLen)
             {
-                throw new ArgumentException("stream", "stream is not validate buffer");
+                throw new ArgumentException("stream is not validate buffer", "stream");
             }
             // The fields are read in a fixed order: eight int32 values after the two lengths, then
             // four Vector3 values, then the name bytes and the color bytes.

@@ -31,7 +31,7 @@ namespace WelreVel
                 // allocated, since each group entry needs 8 bytes.
                 if (verticesLength < 0 || normalsLength < 0 || uvLength < 0 || groupLength < 0 || groupLength > remaining / 8)
                 {
-                    throw new ArgumentException("buffers", "the size is wrong");
+                    throw new ArgumentException("the size is wrong", "buffers");
                 }
                 int[][] infos = new int[groupLength][];
                 if (groupLength > 0)
@@ -93,7 +93,7 @@ namespace WelreVel
                 // padded buffer is rejected before any arrays are read.
                 if (ComputeBufferSize(header) != stream.Length)
                 {
-                    throw new ArgumentException("buffers", "the size is wrong");
+                    throw new ArgumentException("the size is wrong", "buffers");
                 }
                 return ObjMesh.Load(reader, header);
             }
@@ -140,7 +140,7 @@ namespace WelreVel
                             || d[start + 1] < -1 || d[start + 1] >= uvcount
                             || d[start + 2] < -1 || d[start + 2] >= ncount)
                         {
-                            throw new ArgumentException("buffers", "the index is wrong");
+                            throw new ArgumentException("the index is wrong", "buffers");
                         }
                     }
                 }
