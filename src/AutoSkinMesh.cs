@@ -38,9 +38,9 @@ public class AutoSkinMesh
 
     public Dictionary<int, int> vvMap;    //原始mesh中可能包含重复顶点，该map用于建立同一顶点到同一个shareIndex的map
     private bool bTransparent = false;
-    private bool bInit = false;       //标示自动蒙皮数据是否计算完毕   
+    private volatile bool bInit = false;       //标示自动蒙皮数据是否计算完毕   
 
-    public static InitDone _on_init_done = null;
+    public InitDone _on_init_done = null;
     public static LinkMode eMode = LinkMode.ePlane; 
     
     /// <summary>
@@ -81,8 +81,7 @@ public class AutoSkinMesh
 
         model_data = ModelData._model_data[eMType];
 
-        // The callback field is static, so each new instance replaces it; when a worker finishes,
-        // it calls whichever callback was stored last.
+        // Each instance keeps its own callback, which its worker calls when it finishes.
         _on_init_done = init_done;
 
         // Transparency is decided only by the shader name containing "Alpha" or "Vegetation".

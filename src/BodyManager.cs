@@ -223,8 +223,8 @@ public class BodyManager : MonoBehaviour
         MeshFilter cut_filter = cut.AddComponent<MeshFilter>();
         cut_filter.sharedMesh = _meshes[0].sharedMesh;
         cut.AddComponent<MeshRenderer>().material = _meshes[0].material;
-        // The callback is shared by every AutoSkinMesh: passing the current one leaves it as it is.
-        _body_cut_mesh = new AutoSkinMesh(cut_filter, _model_type, new List<int>(), eAutoSkinMeshType.Body, AutoSkinMesh._on_init_done);
+        // Nothing waits on the body's own fitting, so it gets no callback.
+        _body_cut_mesh = new AutoSkinMesh(cut_filter, _model_type, new List<int>(), eAutoSkinMeshType.Body, null);
 
         _is_body_ready = true;
     }
