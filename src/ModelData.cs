@@ -48,9 +48,9 @@ public class ModelData
 			bake_mesh.normals.CopyTo(mesh_data.normals, 0);
 			mesh_data.triangles = new int[bake_mesh.triangles.Length];
 			bake_mesh.triangles.CopyTo(mesh_data.triangles, 0);
+			mesh_data.triNormals = new Vector3[bake_mesh.triangles.Length / 3];
 			// The arrays are copied, so the baked mesh is not kept.
 			Object.Destroy(bake_mesh);
-			mesh_data.triNormals = new Vector3[bake_mesh.triangles.Length / 3];
 			mesh_data.neighborTriTable = new Dictionary<int, HashSet<int>>();
 			mesh_data.voxelVertices = new Dictionary<int, List<int>>();
 			mesh_list.Add(mesh_data);

@@ -257,11 +257,6 @@ namespace WelreVel
 
                 GameObject obj = new GameObject(group.name, typeof(MeshFilter), typeof(MeshRenderer));
                 Mesh mesh = obj.GetComponent<MeshFilter>().mesh;
-                // Past 65535 corners the default 16-bit index cannot reach every vertex.
-                if (itemscount > 65535)
-                {
-                    mesh.indexFormat = UnityEngine.Rendering.IndexFormat.UInt32;
-                }
                 mesh.vertices = _vertexdata;
                 mesh.uv = uvdata;
                 mesh.triangles = indexs;
