@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's downloads and asset bundles: WWW and WWWForm over http(s) and
-// file URLs (each request completes before the constructor returns), and AssetBundle reading this
+// file URLs (the constructor waits up to two seconds for the reply; a slower one leaves the request
+// unfinished, and its bytes unreadable, until it comes), and AssetBundle reading this
 // stand-in's own plain bundle format. Own code.
 using System;
 using System.Collections.Generic;
@@ -8,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -52,11 +54,14 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        Task _fetch;
+        byte[] _bytes;
+        string _error;
 
         public string url { get; private set; }
-        public byte[] bytes { get; private set; }
-        public string error { get; private set; }
-        public bool isDone { get; private set; }
+        public byte[] bytes { get { if (!isDone) throw new InvalidOperationException("WWW is not ready downloading yet"); return _bytes; } }
+        public string error { get { return isDone ? _error : null; } }
+        public bool isDone { get { return _fetch.IsCompleted; } }
         public string text { get { return bytes == null ? string.Empty : Encoding.UTF8.GetString(bytes); } }
 
         public Texture2D texture
@@ -69,21 +74,27 @@ namespace UnityEngine
             }
         }
 
-        public WWW(string url) { Fetch(url, null, null); }
-        public WWW(string url, WWWForm form) { Fetch(url, form.data, form.headers); }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers) { Fetch(url, postData, headers); }
+        public WWW(string url) { Start(url, null, null); }
+        public WWW(string url, WWWForm form) { Start(url, form.data, form.headers); }
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers) { Start(url, postData, headers); }
+
+        void Start(string url, byte[] post, Dictionary<string, string> headers)
+        {
+            this.url = url;
+            _fetch = Task.Factory.StartNew(() => Fetch(url, post, headers), TaskCreationOptions.LongRunning);
+            _fetch.Wait(TimeSpan.FromSeconds(2));
+        }
 
         void Fetch(string url, byte[] post, Dictionary<string, string> headers)
         {
-            this.url = url;
-            bytes = new byte[0];
+            _bytes = new byte[0];
             try
             {
                 if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
                 {
                     string path = Uri.UnescapeDataString(url.Substring("file://".Length));
-                    if (File.Exists(path)) bytes = File.ReadAllBytes(path);
-                    else error = "Couldn't open file " + path;
+                    if (File.Exists(path)) _bytes = File.ReadAllBytes(path);
+                    else _error = "Couldn't open file " + path;
                 }
                 else if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                 {
@@ -100,19 +111,18 @@ namespace UnityEngine
                         }
                     }
                     HttpResponseMessage response = _client.Send(request);
-                    bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-                    if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                    _bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+                    if (!response.IsSuccessStatusCode) _error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
                 else
                 {
-                    error = "<url> malformed";
+                    _error = "<url> malformed";
                 }
             }
             catch (Exception e)
             {
-                error = e.Message;
+                _error = e.Message;
             }
-            isDone = true;
         }
 
         public void Dispose() { }
