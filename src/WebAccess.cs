@@ -79,7 +79,7 @@ public class WebAccess : MonoBehaviour {
 	}
 
 	private bool CheckReturn(JSONObject js) {
-		if ((int)js ["RetCode"].n != 0) {					
+		if (js ["RetCode"] == null || (int)js ["RetCode"].n != 0) {					
 			return false;
 		}
 
@@ -92,6 +92,9 @@ public class WebAccess : MonoBehaviour {
 
 		yield return StartCoroutine ( RunWebAPI (queryString, rt, string.Empty) ); 
 
+		if (rt.rt_content == null) {
+			yield break;
+		}
 		WebAsset.AssetData.TheFacesAndHairs = JsonMapper.ToObject<WebAsset.FacesAndHairs> ( rt.rt_content );
 	}
 
@@ -109,6 +112,9 @@ public class WebAccess : MonoBehaviour {
 
 		yield return StartCoroutine ( RunWebAPI (queryString, rt, string.Empty) ); 
 
+		if (rt.rt_content == null) {
+			yield break;
+		}
 		WebAsset.AssetData.TheFacepartAll = JsonMapper.ToObject<WebAsset.FacepartAll> ( rt.rt_content );
 	}
 
@@ -118,6 +124,9 @@ public class WebAccess : MonoBehaviour {
 
 		yield return StartCoroutine ( RunWebAPI (queryString, rt, string.Empty) ); 
 
+		if (rt.rt_content == null) {
+			yield break;
+		}
 		WebAsset.AssetData.TheStatureTipObjAll =  JsonMapper.ToObject<WebAsset.StatureTipObjAll> ( rt.rt_content );
 
 	}
@@ -143,7 +152,7 @@ public class WebAccess : MonoBehaviour {
 		// handle timeout 
 		float tempTime = 0f; 
 		// Waiting stops after WWWTimeOut seconds of frame time, e.g. about 300 frames at 60 fps
-		// for 5 seconds, but the response is still read afterwards even if it has not finished.
+		// for 5 seconds; a request still unfinished then is given up without content.
 		while (!www.isDone && www.error == null && tempTime < WWWTimeOut) {
 			tempTime += Time.deltaTime;
 			yield return 0;
@@ -151,20 +160,20 @@ public class WebAccess : MonoBehaviour {
 
 
 		// check false 
-		if( www == null ) {
+		if( !www.isDone ) {
 			print ("RunWebAPI www error!!!"); 
-			yield return 0;
+			yield break;
 		}
 
 		print (www.text);
 
 		JSONObject js  = new JSONObject(www.text);
-		// yield return 0 only waits one frame and does not end the coroutine, so execution still
-		// reaches the line that follows.
+		// A missing or nonzero RetCode ends the request without content.
 		if (!CheckReturn (js)) {
-			yield return 0;
+			yield break;
 		}
 		rt.rt_content = Encoding.UTF8.GetString (www.bytes);
+		www.Dispose ();
 	}
 
 	public IEnumerator GetTexture(string url, System.Action<Texture2D> act) {
@@ -183,6 +192,9 @@ public class WebAccess : MonoBehaviour {
 
 		yield return StartCoroutine ( RunWebAPI (queryString, rt, string.Empty) ); 
 
+		if (rt.rt_content == null) {
+			yield break;
+		}
 		JsonData js = JsonMapper.ToObject (rt.rt_content);
 		cloth._brand = (string)js ["pinpai"];
 		cloth._name = (string)js ["title"];
