@@ -147,7 +147,8 @@ public class WebAccess : MonoBehaviour {
 		headers ["Content-Type"] = "application/json";
 		headers.Add ("Authorization", GetAuthorization ( queryString, jsonbody ) );
 		headers.Add ("API-Version", "1.0");
-		WWW www = new WWW (BaseUrl + queryString, Encoding.Default.GetBytes ( jsonbody ), headers);
+		// The body goes out as the same ASCII bytes that the signature hashed.
+		WWW www = new WWW (BaseUrl + queryString, Encoding.ASCII.GetBytes ( jsonbody ), headers);
 
 		// handle timeout 
 		float tempTime = 0f; 
