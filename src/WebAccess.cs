@@ -163,6 +163,7 @@ public class WebAccess : MonoBehaviour {
 		// check false 
 		if( !www.isDone ) {
 			print ("RunWebAPI www error!!!"); 
+			www.Dispose ();
 			yield break;
 		}
 
@@ -171,6 +172,7 @@ public class WebAccess : MonoBehaviour {
 		JSONObject js  = new JSONObject(www.text);
 		// A missing or nonzero RetCode ends the request without content.
 		if (!CheckReturn (js)) {
+			www.Dispose ();
 			yield break;
 		}
 		rt.rt_content = Encoding.UTF8.GetString (www.bytes);
