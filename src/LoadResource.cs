@@ -316,7 +316,7 @@ public class LoadResource : MonoBehaviour
     
     public void LoadStage(string param)
     {
-        // Starts immediately without waiting on _is_processing.
+        // Waits its turn on _is_processing as LoadAsset does.
         StartCoroutine("LoadImageStage", param);
     }
     
@@ -386,6 +386,15 @@ public class LoadResource : MonoBehaviour
 	{
         JSONObject jd = new JSONObject(param);
         AssetInfo ai = new AssetInfo(jd);
+
+        // Claims the busy flag and the waiting indicator that NotifyInitDone or AddAssetFailed
+        // release.
+        while (_is_processing)
+        {
+            yield return new WaitForSeconds(0.1f);
+        }
+        _is_processing = true;
+        WaitingControl.Instance.SetWaitingShow(true);
 
         yield return StartCoroutine(ai.GetAssetByte(eAssetLoadType.url));
 

@@ -65,6 +65,29 @@ namespace DressingRoom.Tests
 			Assert.Equal("{\"flag\":3,\"ids\":\"[]\"}", _room.Last(Added));
 			_room.Send("ISiren GetClothList", "ISiren RemoveCloth {\"id\":99}");
 			Assert.Equal("{\"flag\":2,\"ids\":\"[]\"}", _room.Last(Added));
+			_room.Send("ISiren ChangeFace {\"id\":9,\"url\":\"$BASE/files/missing.txt\"}");
+			Assert.Equal("{\"type\":-1}", _room.Last("Unity3d: OnChangeAssetDone:"));
+		}
+
+		[Fact]
+		public void AStageWaitsForTheGarmentLoadBeforeIt()
+		{
+			Transform all = Find("AllModel").transform;
+			Vector3 at = all.position;
+			string staged = "Unity3d: OnChangeAssetDone:{\"type\":6}";
+			int stages = _room.Count(staged);
+			// A garment's load waits while the body is away.
+			all.position = new Vector3(1000, 0, 0);
+			_room.Host.Send("ISiren AddCloth " + HostFixture.Cloth(1, "tshirt.txt", 0, 200, 1));
+			_room.Host.Send("ISiren ChangeStage {\"id\":1,\"url\":\"$BASE/files/stage1.png\"}");
+			EngineLoop.RunFor(1);
+			Assert.True(LoadResource._is_processing && Find("Waiting").GetComponentInChildren<Renderer>().enabled);
+			Assert.Equal(stages, _room.Count(staged));
+			all.position = at;
+			_room.Send("wait 1");
+			Assert.Equal("{\"flag\":0,\"ids\":\"[1]\"}", _room.Last(Added));
+			Assert.Equal(stages + 1, _room.Count(staged));
+			Assert.False(Find("Waiting").GetComponentInChildren<Renderer>().enabled);
 		}
 
 		[Fact]
