@@ -689,6 +689,10 @@ public class LoadResource : MonoBehaviour
             if (_body_control._cur_body._model_type != obj_type)
             {
                 Debug.Log("NotifyInitDone Not Match Body Type");
+                if (isnew)
+                {
+                    Destroy(new_gameobject);
+                }
                 AddAssetFailed(ai);
                 yield break;
             }
