@@ -64,7 +64,8 @@ public class AssetInfo
 	
 		
 	/// <summary>
-	/// Write errors are swallowed, so a failed cache write leaves the download itself usable.
+	/// Write errors are swallowed, so a failed cache write leaves the download itself usable; the
+	/// partly written file is removed.
 	/// </summary>
 	public static void WriteBytesToFile(string fullFilePath, byte[] bytes)
 	{		
@@ -77,7 +78,12 @@ public class AssetInfo
 		}
 		catch(Exception)
 		{
-			
+			// A partly written file would later read as a cache hit.
+			if(fs!=null)
+			{
+				fs.Close();
+				File.Delete(fullFilePath);
+			}
 		}
 		finally
 		{
@@ -168,10 +174,9 @@ public class AssetInfo
 		}
 		else
 		{
-			// The cache key is the last path segment, so two urls ending in the same name share
-			// one cache file.
-			string[] urls=url.Split('/');
-			string filename=urls[urls.Length-1];
+			// The cache key is the whole url, escaped into one file name, so two urls ending in the
+			// same name keep their own cache files.
+			string filename=Uri.EscapeDataString(url);
 			if(Application.platform==RuntimePlatform.Android&&!BodyControl.g_is_demo&&File.Exists (Application.persistentDataPath+"/filecache/"+filename))
 			{
 				byte[] content=GetBytesFromFile(Application.persistentDataPath+"/filecache/"+filename);
