@@ -17,8 +17,8 @@ public class LoadResource : MonoBehaviour
     
     public static BodyControl _body_control;
 	/// <summary>
-	/// Static, so every loader sees one busy flag. LoadAsset and LaterShowModel wait on it;
-	/// NotifyInitDone and AddAssetFailed clear it.
+	/// Static, so every loader sees one busy flag. LoadAsset, LoadImageStage and LaterShowModel
+	/// wait on it; NotifyInitDone and AddAssetFailed clear it.
 	/// </summary>
 	public static bool _is_processing = false;
 
