@@ -17,8 +17,8 @@ public class LoadResource : MonoBehaviour
     
     public static BodyControl _body_control;
 	/// <summary>
-	/// Static, so every loader sees one busy flag. LoadAsset and LaterShowModel wait on it;
-	/// NotifyInitDone and AddAssetFailed clear it.
+	/// Static, so every loader sees one busy flag. LoadAsset, LoadImageStage and LaterShowModel
+	/// wait on it; NotifyInitDone and AddAssetFailed clear it.
 	/// </summary>
 	public static bool _is_processing = false;
 
@@ -316,7 +316,7 @@ public class LoadResource : MonoBehaviour
     
     public void LoadStage(string param)
     {
-        // Starts immediately without waiting on _is_processing.
+        // Waits its turn on _is_processing as LoadAsset does.
         StartCoroutine("LoadImageStage", param);
     }
     
@@ -386,6 +386,15 @@ public class LoadResource : MonoBehaviour
 	{
         JSONObject jd = new JSONObject(param);
         AssetInfo ai = new AssetInfo(jd);
+
+        // Claims the busy flag and the waiting indicator that NotifyInitDone or AddAssetFailed
+        // release.
+        while (_is_processing)
+        {
+            yield return new WaitForSeconds(0.1f);
+        }
+        _is_processing = true;
+        WaitingControl.Instance.SetWaitingShow(true);
 
         yield return StartCoroutine(ai.GetAssetByte(eAssetLoadType.url));
 
@@ -680,6 +689,10 @@ public class LoadResource : MonoBehaviour
             if (_body_control._cur_body._model_type != obj_type)
             {
                 Debug.Log("NotifyInitDone Not Match Body Type");
+                if (isnew)
+                {
+                    Destroy(new_gameobject);
+                }
                 AddAssetFailed(ai);
                 yield break;
             }
