@@ -34,11 +34,10 @@ public class WebAccess : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns the SHA-1 digest as 40 lowercase hex characters, two per byte; non-ASCII characters
-	/// are encoded as '?' before hashing.
+	/// Returns the SHA-1 digest of the UTF-8 bytes as 40 lowercase hex characters, two per byte.
 	/// </summary>
 	public string SHA1_Encrypt(string Source_String) {
-		ASCIIEncoding AE = new ASCIIEncoding();
+		UTF8Encoding AE = new UTF8Encoding();
 		byte[] byteArrayResult;
 		byte[] ByteArraySourceString = AE.GetBytes(Source_String);
 		SHA1Managed SHA1 = new SHA1Managed();
@@ -147,8 +146,8 @@ public class WebAccess : MonoBehaviour {
 		headers ["Content-Type"] = "application/json";
 		headers.Add ("Authorization", GetAuthorization ( queryString, jsonbody ) );
 		headers.Add ("API-Version", "1.0");
-		// The body goes out as the same ASCII bytes that the signature hashed.
-		WWW www = new WWW (BaseUrl + queryString, Encoding.ASCII.GetBytes ( jsonbody ), headers);
+		// The body goes out as the same UTF-8 bytes that the signature hashed.
+		WWW www = new WWW (BaseUrl + queryString, Encoding.UTF8.GetBytes ( jsonbody ), headers);
 
 		// handle timeout 
 		float tempTime = 0f; 
