@@ -406,8 +406,8 @@ public class DressingRoomUI : MonoBehaviour
     public void ShowWaiting(Renderer r)
     {
         r.enabled = true;
-        // A pending switch-off from HideWaiting is cancelled. Stopping first keeps a running fade from fighting the new one; alpha snaps to 0, then
-        // fades to 0.5 over 0.2 s.
+        // A pending switch-off from HideWaiting is cancelled. Stopping first keeps a running fade
+        // from fighting the new one; alpha snaps to 0, then fades to 0.5 over 0.2 s.
         StopCoroutine("HideObj");
         iTween.Stop(r.gameObject);
         iTween.ColorTo(r.gameObject, iTween.Hash(
