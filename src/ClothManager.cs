@@ -30,15 +30,15 @@ public class ClothManager {
     }
 
     public static Cloth[] GetClothList() {
-        List<Cloth> ids = new List<Cloth>();
+        List<Cloth> clothes = new List<Cloth>();
         
         foreach (KeyValuePair<int, Cloth> cloth_pair in _clothes) {
             if (cloth_pair.Value.IsVisible()) {
-                ids.Add(cloth_pair.Value);
+                clothes.Add(cloth_pair.Value);
             }
         }
         
-        return ids.ToArray();
+        return clothes.ToArray();
     }
 
     public static void DressCloth(Cloth thecloth) {

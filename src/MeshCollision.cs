@@ -20,8 +20,7 @@ public class MeshCollision {
 				long start_ticks = System.DateTime.Now.Ticks;
                 // Ticks are 100 ns, so dividing the elapsed ticks by 10000 logs milliseconds.
                 Dictionary<int, float> remained_v = RemoveInvisibleTriangles.ToRemoveInvisibleTriangles_Ex(curr_mesh, ori_t, other_mesh);
-                int[] left_t = RemoveInvisibleTriangles.LeftVisibleTriangles_Ex(ori_t, remained_v, ref intersect_t, ref invisible);
-                ori_t = left_t;
+                ori_t = RemoveInvisibleTriangles.LeftVisibleTriangles_Ex(ori_t, remained_v, ref intersect_t, ref invisible);
                 Debug.Log("++++++++cloth RemoveInvisibleTriangles cost ticks:" + (System.DateTime.Now.Ticks - start_ticks) / 10000 + "ms++++++++");
 			}
 		}
@@ -47,8 +46,8 @@ public class MeshCollision {
         long start_ticks = System.DateTime.Now.Ticks;
 
         //Test Intersection
-        int v = 0, f = 0;
-        float u = 0.0f, t = 0.0f, w = 0.0f;
+        int mi = 0, ti = 0;
+        float u = 0.0f, v = 0.0f, t = 0.0f;
         Vector3[] curr_vertices = curr_mesh.init_vertices;
         Vector3[] curr_normals = curr_mesh.init_normals;
         Dictionary<int, int> curr_vvMap = curr_mesh.vvMap;
@@ -83,9 +82,7 @@ public class MeshCollision {
                 }
                 Vector3[] other_vertices = other_mesh.init_vertices;
                 int[] other_triangles = other_mesh.init_triangles;
-                Dictionary<int, List<int>> other_voxelVertices = other_mesh.voxelVertices;
                 Dictionary<int, HashSet<int>> other_voxelTriangles = other_mesh.voxelTriangles;
-                Dictionary<int, int> other_vvMap = other_mesh.vvMap;
 
                 foreach (KeyValuePair<int, List<int>> item in curr_voxelVertices)
                 {
@@ -151,11 +148,11 @@ public class MeshCollision {
                         // representative's value, and only if that value was already computed.
                         if (curr_vvMap[vertex_id] == vertex_id || !tmp_curr_t.Contains(curr_vvMap[vertex_id]))
                         {
-                            // By its use below, v selects the mesh in mesh_list and f selects a
-                            // triangle in that mesh. triNormals are normalized, so w is a distance
+                            // By its use below, mi selects the mesh in mesh_list and ti selects a
+                            // triangle in that mesh. triNormals are normalized, so t is a distance
                             // in model units.
-                            Voxel.jointInt_split(curr_plane_param[vertex_id].link_tri_idx, ref v, ref f);
-                            Vector3 curr_normal = curr_data_list[v].triNormals[f];
+                            Voxel.jointInt_split(curr_plane_param[vertex_id].link_tri_idx, ref mi, ref ti);
+                            Vector3 curr_normal = curr_data_list[mi].triNormals[ti];
                             // Cells with x in [-6, 6] accept hits up to 5 units behind the vertex.
                             // All other cells accept hits only up to 2 units behind.
                             if (x >= -6 && x <= 6)
@@ -164,23 +161,23 @@ public class MeshCollision {
                                 {
                                     if (IsLineCrossTriangle(ref curr_vertices[vertex_id], ref curr_normal, ref other_vertices[other_triangles[3 * tri_id]],
                                                             ref other_vertices[other_triangles[3 * tri_id + 1]], ref other_vertices[other_triangles[3 * tri_id + 2]],
-                                                            ref u, ref t, ref w) == 1)
+                                                            ref u, ref v, ref t) == 1)
                                     {
-                                        if (w > -5f && w <= 0.5f)
+                                        if (t > -5f && t <= 0.5f)
                                         {
                                             if (!tmp_extrusion.ContainsKey(vertex_id))
                                             {
                                                 // The extra -1 pushes the vertex one unit past the
                                                 // hit. Keeping the smallest value across all
                                                 // triangles and meshes makes the deepest hit win.
-                                                // Example: w = -0.3 stores -1.3.
-                                                tmp_extrusion[vertex_id] = w - 1.0f;
+                                                // Example: t = -0.3 stores -1.3.
+                                                tmp_extrusion[vertex_id] = t - 1.0f;
                                             }
                                             else
                                             {
-                                                if (tmp_extrusion[vertex_id] > w - 1.0f)
+                                                if (tmp_extrusion[vertex_id] > t - 1.0f)
                                                 {
-                                                    tmp_extrusion[vertex_id] = w - 1.0f;
+                                                    tmp_extrusion[vertex_id] = t - 1.0f;
                                                 }
                                             }
                                         }
@@ -193,19 +190,19 @@ public class MeshCollision {
                                 {
                                     if (IsLineCrossTriangle(ref curr_vertices[vertex_id], ref curr_normal, ref other_vertices[other_triangles[3 * tri_id]],
                                                             ref other_vertices[other_triangles[3 * tri_id + 1]], ref other_vertices[other_triangles[3 * tri_id + 2]],
-                                                            ref u, ref t, ref w) == 1)
+                                                            ref u, ref v, ref t) == 1)
                                     {
-                                        if (w > -2f && w <= 0.5f)
+                                        if (t > -2f && t <= 0.5f)
                                         {
                                             if (!tmp_extrusion.ContainsKey(vertex_id))
                                             {
-                                                tmp_extrusion[vertex_id] = w - 1.0f;
+                                                tmp_extrusion[vertex_id] = t - 1.0f;
                                             }
                                             else
                                             {
-                                                if (tmp_extrusion[vertex_id] > w - 1.0f)
+                                                if (tmp_extrusion[vertex_id] > t - 1.0f)
                                                 {
-                                                    tmp_extrusion[vertex_id] = w - 1.0f;
+                                                    tmp_extrusion[vertex_id] = t - 1.0f;
                                                 }
                                             }
                                         }
@@ -223,8 +220,8 @@ public class MeshCollision {
 
             foreach (KeyValuePair<int, float> item in tmp_extrusion)
             {
-                Voxel.jointInt_split(curr_plane_param[item.Key].link_tri_idx, ref v, ref f);
-                Vector3 normal = curr_data_list[v].triNormals[f];
+                Voxel.jointInt_split(curr_plane_param[item.Key].link_tri_idx, ref mi, ref ti);
+                Vector3 normal = curr_data_list[mi].triNormals[ti];
                 invisible_extrusion[item.Key] = item.Value * normal;
             }
 
@@ -329,24 +326,24 @@ public class MeshCollision {
                     }
 
                     bool is_residual = false;
-                    Voxel.jointInt_split(curr_plane_param[intersect_t[pos]].link_tri_idx, ref v, ref f);
+                    Voxel.jointInt_split(curr_plane_param[intersect_t[pos]].link_tri_idx, ref mi, ref ti);
                     // A triangle is residual if any of its vertices links to mesh 0 at a triangle
                     // listed in model_residual_tri_idx. All three of its vertices are then marked.
-                    if (v == 0 && residual_tris.Contains(f))
+                    if (mi == 0 && residual_tris.Contains(ti))
                     {
                         is_residual = true;
                     }
                     else
                     {
-                        Voxel.jointInt_split(curr_plane_param[intersect_t[pos + 1]].link_tri_idx, ref v, ref f);
-                        if (v == 0 && residual_tris.Contains(f))
+                        Voxel.jointInt_split(curr_plane_param[intersect_t[pos + 1]].link_tri_idx, ref mi, ref ti);
+                        if (mi == 0 && residual_tris.Contains(ti))
                         {
                             is_residual = true;
                         }
                         else
                         {
-                            Voxel.jointInt_split(curr_plane_param[intersect_t[pos + 2]].link_tri_idx, ref v, ref f);
-                            if (v == 0 && residual_tris.Contains(f))
+                            Voxel.jointInt_split(curr_plane_param[intersect_t[pos + 2]].link_tri_idx, ref mi, ref ti);
+                            if (mi == 0 && residual_tris.Contains(ti))
                             {
                                 is_residual = true;
                             }
@@ -368,14 +365,14 @@ public class MeshCollision {
                     {
                         continue;
                     }
-                    Voxel.jointInt_split(curr_plane_param[item.Key].link_tri_idx, ref v, ref f);
-                    MeshData link_mesh = curr_data_list[v];
-                    tri_normal = link_mesh.triNormals[f];
+                    Voxel.jointInt_split(curr_plane_param[item.Key].link_tri_idx, ref mi, ref ti);
+                    MeshData link_mesh = curr_data_list[mi];
+                    tri_normal = link_mesh.triNormals[ti];
                     if (residual_vertices.Contains(item.Key))
                     {
                         Vector3[] link_vertices = link_mesh.vertices;
                         int[] link_triangles = link_mesh.triangles;
-                        Vector3 to_plane = link_vertices[link_triangles[3 * f]] - curr_mesh.init_vertices[item.Key];
+                        Vector3 to_plane = link_vertices[link_triangles[3 * ti]] - curr_mesh.init_vertices[item.Key];
                         // Signed distance, along the normal, from the vertex to the plane of its
                         // linked triangle. Vertices outside invisible get a 0.2 margin.
                         float plane_offset = Vector3.Dot(tri_normal, to_plane);
@@ -419,9 +416,7 @@ public class MeshCollision {
             {
                 Vector3[] other_vertices = other_mesh.init_vertices;
                 int[] other_triangles = other_mesh.init_triangles;
-                Dictionary<int, List<int>> other_voxelVertices = other_mesh.voxelVertices;
                 Dictionary<int, HashSet<int>> other_voxelTriangles = other_mesh.voxelTriangles;
-                Dictionary<int, int> other_vvMap = other_mesh.vvMap;
 
                 foreach (KeyValuePair<int, List<int>> item in curr_voxelVertices)
                 {
@@ -476,23 +471,23 @@ public class MeshCollision {
 
                         if (curr_vvMap[vertex_id] == vertex_id)
                         {
-                            int temp_id = 0;
-                            Voxel.jointInt_split(curr_linkIndex[vertex_id], ref v, ref temp_id);
-                            Vector3 symmeticNormal = curr_data_list[v].normals[temp_id];
+                            int bi = 0;
+                            Voxel.jointInt_split(curr_linkIndex[vertex_id], ref mi, ref bi);
+                            Vector3 link_normal = curr_data_list[mi].normals[bi];
                             // The vertex normal agrees with the linked normal when their dot
                             // product is above 0.5. In that case the ray runs along the vertex's
                             // own normal, and the last hit in (-5, 0] overwrites earlier ones.
-                            if (Vector3.Dot(symmeticNormal, curr_normals[vertex_id]) > 0.5f)
+                            if (Vector3.Dot(link_normal, curr_normals[vertex_id]) > 0.5f)
                             {
                                 foreach (var tri_id in test_tris)
                                 {
                                     if (IsLineCrossTriangle(ref curr_vertices[vertex_id], ref curr_normals[vertex_id], ref other_vertices[other_triangles[3 * tri_id]],
                                                             ref other_vertices[other_triangles[3 * tri_id + 1]], ref other_vertices[other_triangles[3 * tri_id + 2]],
-                                                            ref u, ref t, ref w) == 1)
+                                                            ref u, ref v, ref t) == 1)
                                     {
-                                        if (w > -5f && w <= 0.0f)
+                                        if (t > -5f && t <= 0.0f)
                                         {
-                                            invisible_extrusion[vertex_id] = (w - 1.0f) * curr_normals[vertex_id];
+                                            invisible_extrusion[vertex_id] = (t - 1.0f) * curr_normals[vertex_id];
                                         }
                                     }
                                 }
@@ -501,16 +496,16 @@ public class MeshCollision {
                             {
                                 foreach (var tri_id in test_tris)
                                 {
-                                    if (IsLineCrossTriangle(ref curr_vertices[vertex_id], ref symmeticNormal, ref other_vertices[other_triangles[3 * tri_id]],
+                                    if (IsLineCrossTriangle(ref curr_vertices[vertex_id], ref link_normal, ref other_vertices[other_triangles[3 * tri_id]],
                                                             ref other_vertices[other_triangles[3 * tri_id + 1]], ref other_vertices[other_triangles[3 * tri_id + 2]],
-                                                            ref u, ref t, ref w) == 1)
+                                                            ref u, ref v, ref t) == 1)
                                     {
                                         // Otherwise the ray runs along the linked normal, the push
                                         // goes the opposite way, and the first hit in [-0.5, 5)
                                         // ends the search.
-                                        if (w >= -0.5f && w < 5.0f)
+                                        if (t >= -0.5f && t < 5.0f)
                                         {
-                                            invisible_extrusion[vertex_id] = -(w + 1.0f) * symmeticNormal;
+                                            invisible_extrusion[vertex_id] = -(t + 1.0f) * link_normal;
                                             break;
                                         }
                                     }
@@ -683,7 +678,6 @@ public class MeshCollision {
         for (int pos = 0; pos < cloth_v.Length; ++pos)
         {
             List<float> cross_t_list = new List<float>();
-            cross_t_list.Clear();
             for (int lpos = 0; lpos < body_t.Length; lpos += 3)
             {
                 Vector3 first_v = body_v[body_t[lpos]];

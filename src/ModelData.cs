@@ -73,7 +73,7 @@ public class ModelData
 	/// </summary>
 	private void MeshPreprocess()
 	{
-        int vertor_joined;
+        int vertex_joined;
         Vector3 edge1, edge2;
 
         Dictionary<Vector3, int> cur_unique_vertex = new Dictionary<Vector3, int>();
@@ -81,70 +81,70 @@ public class ModelData
         Dictionary<Vector3, int> curr_v_first = new Dictionary<Vector3, int>();
 
 		int mesh_index = 0;
-		int vertor_id = 0;
+		int vertex_id = 0;
 		foreach (MeshData mesh in mesh_list)
 		{
             cur_v_mapv.Clear();
             curr_v_first.Clear();
-			vertor_id = 0;
+			vertex_id = 0;
 			foreach (Vector3 curr_v in mesh.vertices)
 			{
-				vertor_joined = Voxel.jointInt(mesh_index, vertor_id);
+				vertex_joined = Voxel.jointInt(mesh_index, vertex_id);
 				if (!curr_v_first.ContainsKey(curr_v))
 				{
-					curr_v_first[curr_v] = vertor_id;
-					cur_v_mapv[vertor_id] = vertor_id;
+					curr_v_first[curr_v] = vertex_id;
+					cur_v_mapv[vertex_id] = vertex_id;
                     if (!cur_unique_vertex.ContainsKey(curr_v))
                     {
-                        cur_unique_vertex[curr_v] = vertor_joined;
-                        vvMap[vertor_joined] = vertor_joined;
+                        cur_unique_vertex[curr_v] = vertex_joined;
+                        vvMap[vertex_joined] = vertex_joined;
                     }
                     else
                     {
-                        vvMap[vertor_joined] = cur_unique_vertex[curr_v];
+                        vvMap[vertex_joined] = cur_unique_vertex[curr_v];
                     }			
 				}
 				else
 				{
-                    cur_v_mapv[vertor_id] = curr_v_first[curr_v];
+                    cur_v_mapv[vertex_id] = curr_v_first[curr_v];
                     // The first copy of this position in this mesh already registered it, so this
                     // lookup cannot miss.
-                    vvMap[vertor_joined] = cur_unique_vertex[curr_v];
+                    vvMap[vertex_joined] = cur_unique_vertex[curr_v];
 				}
-				vertor_id++;
+				vertex_id++;
 			}
 
             Vector3[] curr_vertices = mesh.vertices;
             int[] curr_triangles = mesh.triangles;
             Vector3[] curr_triNormals = mesh.triNormals;
             Dictionary<int, HashSet<int>> curr_neighborTriTable = mesh.neighborTriTable;
-			int tri_decimal_value = 0, tri_mid_value = 0, tri_int_value = 0;
-			while (tri_decimal_value < curr_triangles.Length)
+			int tricounter = 0, trinum = 0;
+			while (tricounter < curr_triangles.Length)
 			{
-                edge1 = curr_vertices[curr_triangles[tri_decimal_value + 1]] - curr_vertices[curr_triangles[tri_decimal_value]];
-                edge2 = curr_vertices[curr_triangles[tri_decimal_value + 2]] - curr_vertices[curr_triangles[tri_decimal_value]];
+                edge1 = curr_vertices[curr_triangles[tricounter + 1]] - curr_vertices[curr_triangles[tricounter]];
+                edge2 = curr_vertices[curr_triangles[tricounter + 2]] - curr_vertices[curr_triangles[tricounter]];
                 // Vector3.Normalize returns zero for degenerate triangles.
-                curr_triNormals[tri_mid_value] = Vector3.Normalize(Vector3.Cross(edge1, edge2));
-                if (!curr_neighborTriTable.ContainsKey(cur_v_mapv[curr_triangles[tri_decimal_value]]))
+                curr_triNormals[trinum] = Vector3.Normalize(Vector3.Cross(edge1, edge2));
+                if (!curr_neighborTriTable.ContainsKey(cur_v_mapv[curr_triangles[tricounter]]))
                 {
-                    curr_neighborTriTable[cur_v_mapv[curr_triangles[tri_decimal_value]]] = new HashSet<int>();
+                    curr_neighborTriTable[cur_v_mapv[curr_triangles[tricounter]]] = new HashSet<int>();
                 }
                 // The key is the first vertex of the mesh at this position, and the value holds
                 // every triangle index touching it.
-                curr_neighborTriTable[cur_v_mapv[curr_triangles[tri_decimal_value]]].Add(tri_mid_value);
-                if (!curr_neighborTriTable.ContainsKey(cur_v_mapv[curr_triangles[tri_decimal_value + 1]]))
+                curr_neighborTriTable[cur_v_mapv[curr_triangles[tricounter]]].Add(trinum);
+                if (!curr_neighborTriTable.ContainsKey(cur_v_mapv[curr_triangles[tricounter + 1]]))
                 {
-                    curr_neighborTriTable[cur_v_mapv[curr_triangles[tri_decimal_value + 1]]] = new HashSet<int>();
+                    curr_neighborTriTable[cur_v_mapv[curr_triangles[tricounter + 1]]] = new HashSet<int>();
                 }
-                curr_neighborTriTable[cur_v_mapv[curr_triangles[tri_decimal_value + 1]]].Add(tri_mid_value);
-                if (!curr_neighborTriTable.ContainsKey(cur_v_mapv[curr_triangles[tri_decimal_value + 2]]))
+                curr_neighborTriTable[cur_v_mapv[curr_triangles[tricounter + 1]]].Add(trinum);
+                if (!curr_neighborTriTable.ContainsKey(cur_v_mapv[curr_triangles[tricounter + 2]]))
                 {
-                    curr_neighborTriTable[cur_v_mapv[curr_triangles[tri_decimal_value + 2]]] = new HashSet<int>();
+                    curr_neighborTriTable[cur_v_mapv[curr_triangles[tricounter + 2]]] = new HashSet<int>();
                 }
-                curr_neighborTriTable[cur_v_mapv[curr_triangles[tri_decimal_value + 2]]].Add(tri_mid_value);
+                curr_neighborTriTable[cur_v_mapv[curr_triangles[tricounter + 2]]].Add(trinum);
 
-				tri_decimal_value += 3;
-				tri_mid_value++;
+				tricounter += 3;
+				trinum++;
 			}
 			mesh_index++;
 		}
