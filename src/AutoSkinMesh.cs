@@ -74,7 +74,7 @@ public class AutoSkinMesh
     {
         /// 1.构造成员
         long tick_start = DateTime.Now.Ticks; 
-        _mesh = meshf.mesh as Mesh;  
+        _mesh = meshf.mesh;  
         name = meshf.gameObject.name;
         eMType = eType;
         eASMType = type;
@@ -271,15 +271,15 @@ public class AutoSkinMesh
         QuickSort(list, start, k - 1);
         QuickSort(list, k + 1, end);
     }
-    static private int Partition(List<KeyValuePair<float, int>> list, int start, int end, float piovtValue)
+    static private int Partition(List<KeyValuePair<float, int>> list, int start, int end, float pivotValue)
     {
         start--;
         while (true)
         {
             KeyValuePair<float, int> transfer;
-            do { start++; transfer = list[start]; } while (transfer.Key < piovtValue);
+            do { start++; transfer = list[start]; } while (transfer.Key < pivotValue);
             if (start > end) break;
-            do { end--; if (end <= 0) break; transfer = list[end]; } while (transfer.Key > piovtValue);
+            do { end--; if (end <= 0) break; transfer = list[end]; } while (transfer.Key > pivotValue);
             if (start > end) break;
             swap(list, start, end);
         }
@@ -471,9 +471,9 @@ public class AutoSkinMesh
                             {
                                 // Voxel centres are (cell + 0.5) * 5, assuming 5-unit cells. For
                                 // example, cell 2 gives a centre of 12.5.
-                                t_search_center.x = (vx + 0.5f) * 5f;
-                                t_search_center.y = (vy + 0.5f) * 5f;
-                                t_search_center.z = (vz + 0.5f) * 5f;
+                                t_search_center.x = (vx + 0.5f) * Voxel.cubeSize;
+                                t_search_center.y = (vy + 0.5f) * Voxel.cubeSize;
+                                t_search_center.z = (vz + 0.5f) * Voxel.cubeSize;
                                     t_dis = Vector3.SqrMagnitude(mesh_v - t_search_center);
                                     list.Add(new KeyValuePair<float, int>(t_dis, idx));                              
                             }
@@ -487,7 +487,7 @@ public class AutoSkinMesh
                     QuickSort(list, 0, list.Count - 1);//quick sort
                     // Keeps at most 8 voxels, and only those within 9 squared units of the closest
                     // one.
-                    int loopcount = Mathf.Min(list.Count, 8);
+                    int loopcount = Mathf.Min(list.Count, Max_Voxels);
                     search_neighborVolume.Add(list[0].Value);
                     for (j = 1; j < loopcount; j++)
                     {
@@ -505,7 +505,7 @@ public class AutoSkinMesh
                         // Only share-index body vertices are ranked, so duplicate positions are
                         // not counted twice.
                         if (model_vvMap[v] != v) continue;
-                        Voxel.jointInt_split(v, ref mi, ref t); ;
+                        Voxel.jointInt_split(v, ref mi, ref t);
                         t_dis = Vector3.SqrMagnitude(mesh_v - mesh_list[mi].vertices[t]);
                         list.Add(new KeyValuePair<float, int>(t_dis, v));
                     }

@@ -41,7 +41,7 @@ public class BoneFit : MonoBehaviour {
 
     public void SetOffset(Vector3 offset) {
         if (_the_transform == null) {
-            _the_transform = this.transform;
+            _the_transform = transform;
         }
 
         // Puts the bone back where Start found it, which SelfUpdate's offset was added to, before
@@ -55,7 +55,6 @@ public class BoneFit : MonoBehaviour {
     }
 
 	public void SetAdditinalRotation(Vector3 angle) {
-		_additinal_rotation = Vector3.zero;
 		_additinal_rotation = angle;
 	}
 
@@ -76,7 +75,7 @@ public class BoneFit : MonoBehaviour {
 
 	private Vector3 GetParentScale() {
 		if (_the_transform == null) {
-			_the_transform = this.transform;
+			_the_transform = transform;
 		}
 		
 		Vector3 result_scale = Vector3.one;
@@ -106,7 +105,7 @@ public class BoneFit : MonoBehaviour {
 
     public void RefreshScale(bool conside_rotate) {
         if (_the_transform == null) {
-            _the_transform = this.transform;
+            _the_transform = transform;
         }
 
         // Additional bones take the absolute scale times the extra scale directly, with no parent
@@ -128,9 +127,9 @@ public class BoneFit : MonoBehaviour {
     }
 
     private void Start() {
-        _the_transform = this.transform;
-        _orig_pos = this.transform.localPosition;
-        _orig_angle = this.transform.localEulerAngles;
+        _the_transform = transform;
+        _orig_pos = transform.localPosition;
+        _orig_angle = transform.localEulerAngles;
         _inited = true;
     }
 	

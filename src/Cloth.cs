@@ -124,17 +124,15 @@ public class Cloth : Asset {
     }
 
     private void OnAutoSkinInitDone() {
-        bool is_done = false;
+        bool is_pending = false;
         
         foreach (AutoSkinMesh mesh in _autoskin_list) {
             if (!mesh.IsInitDone()) {
-                // The flag is set when any mesh is still pending, so the callback fires only once
-                // every mesh reports done.
-                is_done = true;
+                is_pending = true;
             }
         }
 
-        if (!is_done && _on_init_done != null) {
+        if (!is_pending && _on_init_done != null) {
             _on_init_done();
         }
     }
@@ -223,14 +221,12 @@ public class Cloth : Asset {
         CutMesh(original_ts, model_residual_tri_idx);
     }
 
-    private void CutMesh(object curr_ts_obj, int[] model_residual_tri_idx) {
+    private void CutMesh(List<int[]> curr_ts, int[] model_residual_tri_idx) {
         // Accessories keep their full mesh; the cut stays unfinished, so ClothUpdate never applies
         // a result for them.
         if (_cloth_type == eClothType.Accessories) {
             return;
         }
-        
-        List<int[]> curr_ts = curr_ts_obj as List<int[]>;
 
         List<int> t_to_check = new List<int>();
         Dictionary<int, float> point_to_minz = new Dictionary<int, float>();

@@ -48,8 +48,6 @@ public class ClothColorControl : MonoBehaviour {
             return Color.white;
         }
 
-        char[] name_array = name.ToCharArray();
-
         string red = name.Substring(0, 2);
         string green = name.Substring(2, 2);
         string blue = name.Substring(4, 2);
