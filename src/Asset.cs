@@ -17,7 +17,7 @@ public class Asset {
         _url = url;
         _type = type;
         _gameobject = gameobject;
-        if (type != default(eAssetType))
+        if (type != eAssetType.Cloth)
         {
             _is_visible = true;
         }

@@ -1,10 +1,8 @@
 using System.IO;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Runtime.InteropServices;
 using UnityEngine;
 using System.Collections;
-using Debug = UnityEngine.Debug;
 /// <summary>
 /// Receives string commands from the host app and reports back through ISirenCallObjC; each public
 /// command logs its name and parameter first.
@@ -167,7 +165,7 @@ public class ISiren : MonoBehaviour
         {
             JSONObject tmp = new JSONObject(jd[(i + 1).ToString()].str);
             // Each cloth is sent to LoadCloth with "type" 0 added.
-            tmp.AddField("type", 0);
+            tmp.AddField("type", (int)eAssetType.Cloth);
             LoadResource.Instance.LoadCloth(tmp.ToString());
         }
 	}
@@ -230,11 +228,11 @@ public class ISiren : MonoBehaviour
 
          print("ChangeModel_begin");
         // Type 1 shows the female model and 2 the male; any other type changes nothing.
-        if ((int)jd["type"].n == 1)
+        if ((int)jd["type"].n == (int)eModelType.Female)
         {
 			LoadResource.Instance.ShowModel(eModelType.Female);
         }
-        else if ((int)jd["type"].n == 2)
+        else if ((int)jd["type"].n == (int)eModelType.Male)
         {
 			LoadResource.Instance.ShowModel(eModelType.Male);
         }
@@ -396,7 +394,7 @@ public class ISiren : MonoBehaviour
 	/// </summary>
 	IEnumerator WaitForFile(string file) {
 		float t = 5.0f;
-		while (!System.IO.File.Exists(file) && t > 0)
+		while (!File.Exists(file) && t > 0)
 		{
 			yield return new WaitForSeconds(0.2f);
 			t-=0.2f;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Loads every asset type one at a time: the static _is_processing flag makes each queued LoadAsset
@@ -112,17 +111,17 @@ public class LoadResource : MonoBehaviour
     void ChangeClothMale()
     {
         JsonData joData00 = new JsonData();
-        joData00["count"] = (JsonData)1;
+        joData00["count"] = 1;
         JsonData joData11 = new JsonData();
-        joData11["id"] = (JsonData)121;
-        joData11["clothtype"] = (JsonData)4;
-        joData11["modeltype"] = (JsonData)2;
-        joData11["name"] = (JsonData)"Test";
-        joData11["url"] = (JsonData)"file://D:/svn/Assetbundles/male/cloth/brand_d/peishi/46120311/brand_d_46120311_web.bytes";
-        joData11["layer"] = (JsonData)71;
-        joData11["istop"] = (JsonData)1;
-        joData11["retainunderware"] = (JsonData)0;
-        joData00["1"] = (JsonData)joData11.ToJson();
+        joData11["id"] = 121;
+        joData11["clothtype"] = 4;
+        joData11["modeltype"] = 2;
+        joData11["name"] = "Test";
+        joData11["url"] = "file://D:/svn/Assetbundles/male/cloth/brand_d/peishi/46120311/brand_d_46120311_web.bytes";
+        joData11["layer"] = 71;
+        joData11["istop"] = 1;
+        joData11["retainunderware"] = 0;
+        joData00["1"] = joData11.ToJson();
 
         ISiren.Instance.AddCloth(joData11.ToJson());
 
@@ -136,19 +135,19 @@ public class LoadResource : MonoBehaviour
     void ChangeClothList2()
     {
         JsonData joData = new JsonData();
-        joData["count"] = (JsonData)1;
+        joData["count"] = 1;
         JsonData joData1 = new JsonData();
-        joData1["id"] = (JsonData)121;
-        joData1["clothtype"] = (JsonData)2;
-        joData1["modeltype"] = (JsonData)1;
-        joData1["name"] = (JsonData)"Test";
+        joData1["id"] = 121;
+        joData1["clothtype"] = 2;
+        joData1["modeltype"] = 1;
+        joData1["name"] = "Test";
         
-        joData1["url"] = (JsonData)"file://D:/svn/Assetbundles/female/cloth/brand_a/Suit/QP0002/brand_a_QP0002_web.bytes";
+        joData1["url"] = "file://D:/svn/Assetbundles/female/cloth/brand_a/Suit/QP0002/brand_a_QP0002_web.bytes";
         
-        joData1["layer"] = (JsonData)200;
-        joData1["istop"] = (JsonData)1;
-        joData1["retainunderware"] = (JsonData)0;
-        joData["1"] = (JsonData)joData1.ToJson();
+        joData1["layer"] = 200;
+        joData1["istop"] = 1;
+        joData1["retainunderware"] = 0;
+        joData["1"] = joData1.ToJson();
        
        
         ISiren.Instance.AddCloth(joData1.ToJson());
@@ -158,19 +157,19 @@ public class LoadResource : MonoBehaviour
     void ChangeClothList3()
     {
         JsonData joData = new JsonData();
-        joData["count"] = (JsonData)1;
+        joData["count"] = 1;
         JsonData joData1 = new JsonData();
-        joData1["id"] = (JsonData)122;
-        joData1["clothtype"] = (JsonData)2;
-        joData1["modeltype"] = (JsonData)1;
-        joData1["name"] = (JsonData)"Test";
+        joData1["id"] = 122;
+        joData1["clothtype"] = 2;
+        joData1["modeltype"] = 1;
+        joData1["name"] = "Test";
         
-        joData1["url"] = (JsonData)"file://D:/svn/Assetbundles/female/cloth/brand_a/Suit/27/brand_a_27_web.bytes";
+        joData1["url"] = "file://D:/svn/Assetbundles/female/cloth/brand_a/Suit/27/brand_a_27_web.bytes";
         
-        joData1["layer"] = (JsonData)200;
-        joData1["istop"] = (JsonData)1;
-        joData1["retainunderware"] = (JsonData)0;
-        joData["1"] = (JsonData)joData1.ToJson();
+        joData1["layer"] = 200;
+        joData1["istop"] = 1;
+        joData1["retainunderware"] = 0;
+        joData["1"] = joData1.ToJson();
        
        
         ISiren.Instance.AddCloth(joData1.ToJson());
@@ -648,7 +647,7 @@ public class LoadResource : MonoBehaviour
 			    if (ai.atype == eAssetType.Cloth)
 			    {
 			        ctype = (eClothType)Utils.GetInt(jd["clothtype"]);
-			    };
+			    }
 
 			    // Zero scale keeps the asset invisible until NotifyUI restores it after fitting.
 			    new_asset.transform.localScale = Vector3.zero;
@@ -700,10 +699,10 @@ public class LoadResource : MonoBehaviour
 
         // A missing or 0 "type" means cloth, 3 means hair, and anything else goes to the per-kind
         // asset tables.
-        if (jd["type"] == null || Utils.GetInt(jd["type"].n) == 0)
+        if (jd["type"] == null || Utils.GetInt(jd["type"].n) == (int)eAssetType.Cloth)
         {
             //判断衣服为长裙/裤类型还是otherclothes
-            eAutoSkinMeshType astype = jd["autoskintype"] == null ? 0 : (eAutoSkinMeshType)Utils.GetInt(jd["autoskintype"].n);
+            eAutoSkinMeshType astype = jd["autoskintype"] == null ? eAutoSkinMeshType.Body : (eAutoSkinMeshType)Utils.GetInt(jd["autoskintype"].n);
 
             bool retainunderware = jd["retainunderware"] == null ? false : Utils.GetInt(jd["retainunderware"].n) == 1;
             eClothType type = (eClothType)Utils.GetInt(jd["clothtype"].n);
@@ -794,7 +793,7 @@ public class LoadResource : MonoBehaviour
             }
             yield return StartCoroutine(NotifyUI(new_cloth));           
         }
-        else if(Utils.GetInt(jd["type"].n) == 3)
+        else if(Utils.GetInt(jd["type"].n) == (int)eAssetType.Hair)
         {
             // Only hair with hair_autoskin 1 is moved under Clothes and skinned to meshes 0 and 3.
             // Other hair marks init done so NotifyUI does not wait.

@@ -1,5 +1,4 @@
 using System.Text;
-using System.Security.Cryptography;
 using UnityEngine;
 
 public class SimpleEncoder

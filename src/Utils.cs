@@ -37,8 +37,7 @@ public class Utils : MonoBehaviour
         }
         else if (v is JsonData)
         {
-            string ss = v.ToString();
-            return int.Parse(ss);
+            return int.Parse(v.ToString());
         }
         else
         {

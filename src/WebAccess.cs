@@ -37,9 +37,9 @@ public class WebAccess : MonoBehaviour {
 	/// Returns the SHA-1 digest of the UTF-8 bytes as 40 lowercase hex characters, two per byte.
 	/// </summary>
 	public string SHA1_Encrypt(string Source_String) {
-		UTF8Encoding AE = new UTF8Encoding();
+		UTF8Encoding encoding = new UTF8Encoding();
 		byte[] byteArrayResult;
-		byte[] ByteArraySourceString = AE.GetBytes(Source_String);
+		byte[] ByteArraySourceString = encoding.GetBytes(Source_String);
 		SHA1Managed SHA1 = new SHA1Managed();
 		string strResult = String.Empty;
 		byteArrayResult = SHA1.ComputeHash(ByteArraySourceString);
