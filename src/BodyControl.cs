@@ -82,7 +82,7 @@ public class BodyControl : MonoBehaviour
 	public static BodyControl Instance		= null;
 
     // Interface to communicate with Obj-C
-	ISiren _i = null;
+	ISiren _siren = null;
 
     // Stage related
 	public GameObject _cur_stage			= null;
@@ -100,7 +100,7 @@ public class BodyControl : MonoBehaviour
 	{
         // Get information from scene
 		_dressing_room_ui = GameObject.Find("DressingRoom");
-		_i = GameObject.Find("ISiren").GetComponent<ISiren>();
+		_siren = GameObject.Find("ISiren").GetComponent<ISiren>();
 		_cur_stage = GameObject.Find("CurStage");
 		_cur_stage_changestature = GameObject.Find("CurStage_ChangeStature");
 		// The alternate stage starts hidden. SetRunMode switches between the two stages.
@@ -560,14 +560,14 @@ public class BodyControl : MonoBehaviour
 		_dressing_room_ui.SendMessage("SetCameraBlurValue", v);
 	}
 
-	public void HideClothDressed(Cloth v)
+	public void HideClothDressed(Cloth cloth)
 	{
-		 _dressing_room_ui.SendMessage("HideClothDressed", v);
+		 _dressing_room_ui.SendMessage("HideClothDressed", cloth);
 	}
 
-	public void ShowClothDressed(Cloth v)
+	public void ShowClothDressed(Cloth cloth)
 	{
-		_dressing_room_ui.SendMessage("ShowClothDressed", v);
+		_dressing_room_ui.SendMessage("ShowClothDressed", cloth);
 	}
 
     // Change Stage:
@@ -690,11 +690,11 @@ public class BodyControl : MonoBehaviour
                 JSONObject json_model = new JSONObject(JSONObject.Type.OBJECT);
 				if(_model_type == eModelType.Male)
 				{
-					json_model.AddField("type", 1);
+					json_model.AddField("type", (int)eModelType.Female);
 				} 
 				else 
 				{
-                    json_model.AddField("type", 2);
+                    json_model.AddField("type", (int)eModelType.Male);
 				}
                 ISiren.Instance.ChangeModel(json_model.ToString());
 			}
@@ -718,7 +718,7 @@ public class BodyControl : MonoBehaviour
                 json_stage.AddField("name", "场景" + _cur_stage_index);
                 json_stage.AddField("url", _stage_url[_cur_stage_index]);
                 json_stage.AddField("isimage", 1);
-                _i.ChangeStage(json_stage.ToString());
+                _siren.ChangeStage(json_stage.ToString());
 			}
 
 			if(GUI.Button(new Rect(10 *BodyManager.g_screen_scale.x, 900 * BodyManager.g_screen_scale.y, 200 *BodyManager.g_screen_scale.x, 44 * BodyManager.g_screen_scale.y), "T台"))
@@ -784,7 +784,7 @@ public class BodyControl : MonoBehaviour
 						cloth.SetupBag(_cur_body.GetHand(0), _cur_body.GetHand(1), 
 						                  _cur_body.GetHandOrigPos(0), _cur_body.GetHandOrigPos(1),
 						                  _cur_body.GetHandOrigRotation(0), _cur_body.GetHandOrigRotation(1), 
-						                  cloth._layer<250?true:false);
+						                  cloth._layer<250);
 					}
 				}
 				else if(cloth._layer >= 91 && cloth._layer <= 100) // Glass
@@ -857,12 +857,12 @@ public class BodyControl : MonoBehaviour
 	{
 		// The 0×0 texture is made once and resized by each LoadImage. The same texture is shared
 		// by the stage and door renderers.
-		byte[] a = AssetInfo.GetBytesFromFile(path);
+		byte[] bytes = AssetInfo.GetBytesFromFile(path);
 		if (_TShow_texture == null)
 		{
 			_TShow_texture = new Texture2D(0, 0);
 		}
-		_TShow_texture.LoadImage(a);
+		_TShow_texture.LoadImage(bytes);
         _TShow_renderer.material.mainTexture = _TShow_texture;
         _TShow_Door_renderer.material.mainTexture = _TShow_texture;
 	}

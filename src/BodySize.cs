@@ -53,8 +53,7 @@ internal class BodySize
             s_foot_angle = 100;
 
             // value is the height ratio to the default, e.g. 173.25 / 165 = 1.05.
-            float value = 1f;
-            value = height / s_height;
+            float value = height / s_height;
             float valueoff = value - 1;
             s_height = height;
 
@@ -103,8 +102,7 @@ internal class BodySize
 
             s_foot_angle = 100; 
 
-            float value = 1f;
-            value = height / s_height;
+            float value = height / s_height;
             float valueoff = value - 1;
             // Equals assigning height directly, as the female branch does.
             s_height *= value;

@@ -110,12 +110,12 @@ public class ClothDressedSmallControl : MonoBehaviour {
 			// The positions are saved before the tween so the restore branch can move back to
 			// them.
 			_last_pos_p = transform.localPosition;
-			_last_pos = _offset_obj.transform.localPosition;
+			_last_pos = _offset_obj.localPosition;
 			iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(0, 0, 0), "time", show_time, "islocal", true, "easetype", iTween.EaseType.easeOutSine));
 			iTween.MoveTo(_offset_obj.gameObject, iTween.Hash("position", new Vector3(-300, 0, 500), "time", show_time, "islocal", true, "easetype", iTween.EaseType.easeOutSine));
 			// Only this tween carries the completion callback; all tweens share show_time, so it
 			// marks the end of the whole animation.
-			iTween.ScaleTo(_offset_obj.gameObject, iTween.Hash("scale", new Vector3(4, 4, 1), "time", show_time, "islocal", true, "easetype", iTween.EaseType.easeOutSine, "oncomplete", "OnShowDone",  "oncompletetarget", this.gameObject));
+			iTween.ScaleTo(_offset_obj.gameObject, iTween.Hash("scale", new Vector3(4, 4, 1), "time", show_time, "islocal", true, "easetype", iTween.EaseType.easeOutSine, "oncomplete", "OnShowDone",  "oncompletetarget", gameObject));
 
 			// Line width 0 lets the enlarged name use a single line; 120 is set back only when the
 			// restore finishes.
@@ -138,7 +138,7 @@ public class ClothDressedSmallControl : MonoBehaviour {
 			// The z of 500 is kept so the offset object returns at the same depth the forward move
 			// used.
 			iTween.MoveTo(_offset_obj.gameObject, iTween.Hash("position", new Vector3(_last_pos.x, _last_pos.y, 500), "time", show_time, "islocal", true, "easetype", iTween.EaseType.easeOutSine));
-			iTween.ScaleTo(_offset_obj.gameObject, iTween.Hash("scale", new Vector3(1, 1, 1), "time", show_time, "islocal", true, "easetype", iTween.EaseType.easeOutSine, "oncomplete", "OnShowDone",  "oncompletetarget", this.gameObject));
+			iTween.ScaleTo(_offset_obj.gameObject, iTween.Hash("scale", new Vector3(1, 1, 1), "time", show_time, "islocal", true, "easetype", iTween.EaseType.easeOutSine, "oncomplete", "OnShowDone",  "oncompletetarget", gameObject));
 			
 			iTween.ScaleTo(_label_name.gameObject, iTween.Hash("scale", new Vector3(20, 20, 1), "time", show_time, "islocal", true, "easetype", iTween.EaseType.easeOutSine));
 			iTween.MoveTo(_label_name.gameObject, iTween.Hash("x", 70,"y", -3, "time", show_time, "islocal", true, "easetype", iTween.EaseType.easeOutSine));

@@ -102,9 +102,9 @@ public class DressingRoomUI : MonoBehaviour
 			var layer = 1 << 10;
 			if (Physics.Raycast(ray, out hit, 10000, layer))
 			{
-				var col = hit.collider.transform.parent;
-				print("hit " + col.name);
-				var shining = col.GetComponent<ShiningControl>();
+				var parent = hit.collider.transform.parent;
+				print("hit " + parent.name);
+				var shining = parent.GetComponent<ShiningControl>();
 				if (shining.shining_name == "hair")
 				{
 					StartCoroutine(OnOpenSelectHair());
@@ -161,10 +161,9 @@ public class DressingRoomUI : MonoBehaviour
         {
             var move_delta = Input.mousePosition - _pre_point;
             _pre_point = Input.mousePosition;//更新
-            var v = 0.1f;
             // Dragging up lowers the camera: 10 pixels of upward drag move it down by 1 unit
             // (factor 0.1).
-            float camera_height = _main_camera.transform.position.y - move_delta.y * v;
+            float camera_height = _main_camera.transform.position.y - move_delta.y * 0.1f;
 
             // The clamp is picked by exact z, which only matches the z values ZoomIn sends (250 or
             // 350) once the tween has finished; in between the height is not clamped.
@@ -287,8 +286,7 @@ public class DressingRoomUI : MonoBehaviour
     }
     void OnItemClick(SelectItem item)
     {
-		Hair hairasset = item._item;
-		ChangeHair(hairasset);
+		ChangeHair(item._item);
     }
 
 	void ChangeHair(Hair asset)
@@ -357,22 +355,22 @@ public class DressingRoomUI : MonoBehaviour
         if (AssetData.TheStatureTipObjAll == null) return;
         string key = param.Key;
         float v = param.Value;
-        foreach(var states in AssetData.TheStatureTipObjAll.StatureTipObj)
+        foreach(var tip in AssetData.TheStatureTipObjAll.StatureTipObj)
         {
-            if (states.name == key)
+            if (tip.name == key)
             {
                 bool is_abnormal = false;
-                string display_value = states.normalsuggust;
+                string display_value = tip.normalsuggust;
                 // sizemin and sizemax are parsed with the current culture, so their decimal
                 // separator must match it. A value equal to a limit counts as normal.
-                if (v < float.Parse(states.sizemin))
+                if (v < float.Parse(tip.sizemin))
                 {
-                    display_value = states.minsuggust;
+                    display_value = tip.minsuggust;
                     is_abnormal = true;
                 }
-                else if (v > float.Parse(states.sizemax))
+                else if (v > float.Parse(tip.sizemax))
                 {
-                    display_value = states.maxsuggust;
+                    display_value = tip.maxsuggust;
                     is_abnormal = true;
                 }
                 float x = -200f;
@@ -389,7 +387,7 @@ public class DressingRoomUI : MonoBehaviour
                 }
 
                 StartCoroutine(
-                    _stature_tip.Show(_stature_tip_target[key], states.showname, v.ToString("f0"), display_value, is_abnormal, x, is_line_at_left)
+                    _stature_tip.Show(_stature_tip_target[key], tip.showname, v.ToString("f0"), display_value, is_abnormal, x, is_line_at_left)
                 );
             }
         }
@@ -464,8 +462,8 @@ public class DressingRoomUI : MonoBehaviour
         }
         StartCoroutine(ShowClothTag(dressed_control, target, cloth));
 
-        _cloth_dressed_parent_panel.transform.position = target.transform.position;
-        _cloth_dressed_parent.GetComponent<UIGrid>().repositionNow = true;
+        _cloth_dressed_parent_panel.position = target.position;
+        _cloth_dressed_parent.repositionNow = true;
         _cloth_dressed_parent_panel.GetComponent<DragPanelContents>().ResetPosition();
 
         cloth.GetGameObject().SetActive(true);
@@ -482,7 +480,7 @@ public class DressingRoomUI : MonoBehaviour
 
     public void HideClothDressed(Cloth cloth)
     {
-        _cloth_dressed_parent.GetComponent<UIGrid>().repositionNow = true;
+        _cloth_dressed_parent.repositionNow = true;
 		if (_cloth_dressed_list.ContainsKey(cloth))
 		{
 			Destroy(_cloth_dressed_list[cloth].gameObject);

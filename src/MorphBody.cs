@@ -20,7 +20,7 @@ public class MorphBody : MonoBehaviour
         // Components are fetched lazily here and in MorphBodySetMesh, whichever runs first.
         if(null == _morph_obj)
 		{
-			_morph_obj = gameObject.GetComponent<MegaModifyObject>();;
+			_morph_obj = gameObject.GetComponent<MegaModifyObject>();
             _morph = gameObject.GetComponent<MegaMorph>();
 		}
     }
@@ -33,7 +33,7 @@ public class MorphBody : MonoBehaviour
     {
 		if(null == _morph_obj)
 		{
-			_morph_obj = gameObject.GetComponent<MegaModifyObject>();;
+			_morph_obj = gameObject.GetComponent<MegaModifyObject>();
             _morph = gameObject.GetComponent<MegaMorph>();
 		}
 		if(null != _morph_obj)
@@ -87,7 +87,7 @@ public class MorphBody : MonoBehaviour
                     _morph.GetChannel("male_body_yaopang").Percent = (morph_scale - 0.5f) * 200f;
                     // Material blend follows the heavy-waist amount from 0 to 1 alongside the
                     // morph.
-                    _body_renderer.renderer.material.SetFloat("_Lerp",  (morph_scale - 0.5f) * 2f);
+                    _body_renderer.material.SetFloat("_Lerp",  (morph_scale - 0.5f) * 2f);
 
                     _aid_morph.GetChannel("Object_yaoshou").Percent = 0;
                     _aid_morph.GetChannel("Object_yaopang").Percent = (morph_scale - 0.5f) * 200f;
@@ -108,7 +108,7 @@ public class MorphBody : MonoBehaviour
                 {
                     _morph.GetChannel("model_male_yaoshou").Percent = (0.5f - morph_scale) * 200; 
                     _morph.GetChannel("male_body_yaopang").Percent = 0; 
-                    _body_renderer.renderer.material.SetFloat("_Lerp" , 0);
+                    _body_renderer.material.SetFloat("_Lerp" , 0);
 
                     _aid_morph.GetChannel("Object_yaoshou").Percent = (0.5f - morph_scale) * 200; 
                     _aid_morph.GetChannel("Object_yaopang").Percent = 0; 

@@ -79,8 +79,8 @@ public class TShowControl : MonoBehaviour {
         float time = 0f;
         iTween.EaseType etype = iTween.EaseType.easeInOutSine;
         time = 3;
-        _camera.transform.position = new Vector3(-180, 73, 140);
-        _camera.transform.localEulerAngles = new Vector3(5, 155, 0);
+        _camera.position = new Vector3(-180, 73, 140);
+        _camera.localEulerAngles = new Vector3(5, 155, 0);
         iTween.MoveTo(_camera.gameObject, iTween.Hash(
                                             "z", 220,
                                             "time", time,
@@ -90,8 +90,8 @@ public class TShowControl : MonoBehaviour {
         iTween.Stop(_camera.gameObject);
 
         time = 1.5f;
-        _camera.transform.position = new Vector3(100, 25, 45);
-        _camera.transform.localEulerAngles = new Vector3(0, 214, 0);
+        _camera.position = new Vector3(100, 25, 45);
+        _camera.localEulerAngles = new Vector3(0, 214, 0);
         iTween.MoveTo(_camera.gameObject, iTween.Hash("x", 100,
                                         "y", 80,
                                         "z", 250,
@@ -106,8 +106,8 @@ public class TShowControl : MonoBehaviour {
             yield return new WaitForSeconds(time);
 
             time = 4.5f;
-            _camera.transform.position = new Vector3(115, 43, 250);
-            _camera.transform.localEulerAngles = new Vector3(-5, 200, 0);
+            _camera.position = new Vector3(115, 43, 250);
+            _camera.localEulerAngles = new Vector3(-5, 200, 0);
             iTween.MoveTo(_camera.gameObject, iTween.Hash("x", -120,
                                             "y", 43,
                                             "z", 250,
@@ -120,8 +120,8 @@ public class TShowControl : MonoBehaviour {
             yield return new WaitForSeconds(time);
 
             time = 5.8f;
-            _camera.transform.position = new Vector3(186, 220, 260);
-            _camera.transform.localEulerAngles = new Vector3(13f, 210, 0);
+            _camera.position = new Vector3(186, 220, 260);
+            _camera.localEulerAngles = new Vector3(13f, 210, 0);
             iTween.MoveTo(_camera.gameObject, iTween.Hash(
                                             "y", 150,
                                             "z", 130,

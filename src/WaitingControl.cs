@@ -7,7 +7,7 @@ public class WaitingControl : MonoBehaviour {
 
     public static WaitingControl Instance = null;
 
-    private Renderer[] _r;
+    private Renderer[] _renderers;
 
     public static bool _is_busy;
 
@@ -17,7 +17,7 @@ public class WaitingControl : MonoBehaviour {
     void Start()
     {
         _dressing_room_ui = GameObject.Find("DressingRoom");
-        _r = GetComponentsInChildren<Renderer>();
+        _renderers = GetComponentsInChildren<Renderer>();
         Instance = this;
     }
     GameObject _dressing_room_ui;
@@ -53,7 +53,7 @@ public class WaitingControl : MonoBehaviour {
         if (Application.platform != RuntimePlatform.IPhonePlayer && 
             Application.platform != RuntimePlatform.Android)
         {
-            foreach (Renderer r in _r)
+            foreach (Renderer r in _renderers)
             {
                 if (_is_busy)
                 {
