@@ -6,7 +6,7 @@ public class ChangeBodyControl : MonoBehaviour
     public MegaMorph _cur_body_morph;
     public MegaMorph _cur_face_morph;
     public MegaMorph _cur_cloth_morph;
-    Transform _cur_face_trans;
+    Transform _cur_body_trans;
 
     private Vector3 _pre_mouse_position;
     private bool _enter_rotate;
@@ -14,7 +14,7 @@ public class ChangeBodyControl : MonoBehaviour
     public Renderer _cloth_renderer;
     void Start()
     {
-        _cur_face_trans = transform;
+        _cur_body_trans = transform;
         
     }
 
@@ -35,7 +35,7 @@ public class ChangeBodyControl : MonoBehaviour
         if (Input.GetMouseButton(0) && _enter_rotate)
         {
             Vector3 tDif = Input.mousePosition - _pre_mouse_position;
-            Vector3 tEuler = _cur_face_trans.localEulerAngles;
+            Vector3 tEuler = _cur_body_trans.localEulerAngles;
             // Horizontal mouse travel turns the model about Y; the step scales with frame time as
             // well as with distance dragged.
             tEuler += new Vector3(0, -tDif.x * 10 * Time.deltaTime, 0);
@@ -46,7 +46,7 @@ public class ChangeBodyControl : MonoBehaviour
                 tEuler.x -= 360f;
             }
             tEuler.x = Mathf.Clamp(tEuler.x, -10, 10);
-            _cur_face_trans.localEulerAngles = tEuler;
+            _cur_body_trans.localEulerAngles = tEuler;
             // The drag origin is reset each frame so only the latest movement is applied.
             _pre_mouse_position = Input.mousePosition;
         }
@@ -61,7 +61,7 @@ public class ChangeBodyControl : MonoBehaviour
         // The update is deferred to the end of the frame rather than applied inside the slider
         // callback.
         yield return new WaitForEndOfFrame();
-        _cloth_renderer.renderer.material.SetFloat("_Lerp", sliderValue);
+        _cloth_renderer.material.SetFloat("_Lerp", sliderValue);
         // Only one channel of each thin/heavy pair is nonzero at a time. The half of the slider
         // past 0.5 maps to 0..100 percent, so 0.75 gives heavy 50 and thin 0.
         if (sliderValue >= 0.5f)
@@ -93,8 +93,7 @@ public class ChangeBodyControl : MonoBehaviour
     void OnChangeBody(GameObject sender)
     {
         UISlider tSlider = sender.GetComponent<UISlider>();
-        float value = tSlider.sliderValue;
         // Each slider change starts its own coroutine, so several may be pending within one frame.
-        StartCoroutine("LaterChangeBody",value);
+        StartCoroutine("LaterChangeBody",tSlider.sliderValue);
     }
 }

@@ -357,19 +357,19 @@ public class FaceControl : MonoBehaviour
     void OnChangeFaLinWen(GameObject sender)
     {
         UISlider slider = sender.GetComponent<UISlider>();
-        _face_renderer.renderer.material.SetFloat("_AddScale1", slider.sliderValue);
+        _face_renderer.material.SetFloat("_AddScale1", slider.sliderValue);
     }
 
     void OnChangeZhouWen(GameObject sender)
     {
         UISlider slider = sender.GetComponent<UISlider>();
-        _face_renderer.renderer.material.SetFloat("_AddScale2", slider.sliderValue);
+        _face_renderer.material.SetFloat("_AddScale2", slider.sliderValue);
     }
 
     void OnChangeFaceRed(GameObject sender)
     {
         UISlider slider = sender.GetComponent<UISlider>();
-        _face_renderer.renderer.material.SetFloat("_AddLian", slider.sliderValue);
+        _face_renderer.material.SetFloat("_AddLian", slider.sliderValue);
     }
     #endregion
 
@@ -404,10 +404,10 @@ public class FaceControl : MonoBehaviour
         {
             _cur_female_skin -= _female_skin_colors.Length;
         }
-        _face_renderer.renderer.material.color = _female_skin_colors[_cur_female_skin];
-        _face_renderer.renderer.material.SetFloat("_Contrast", _female_skin_contrast[_cur_female_skin]);
-        _body_renderer.renderer.material.color = _female_skin_colors[_cur_female_skin];
-        _body_renderer.renderer.material.SetFloat("_Contrast", _female_skin_contrast[_cur_female_skin]);
+        _face_renderer.material.color = _female_skin_colors[_cur_female_skin];
+        _face_renderer.material.SetFloat("_Contrast", _female_skin_contrast[_cur_female_skin]);
+        _body_renderer.material.color = _female_skin_colors[_cur_female_skin];
+        _body_renderer.material.SetFloat("_Contrast", _female_skin_contrast[_cur_female_skin]);
     }
 
     #region 切换眉毛眼睛嘴巴鼻子的贴图
@@ -425,7 +425,7 @@ public class FaceControl : MonoBehaviour
             {
                 _cur_female_eyebrow_texture = 0;
             }
-            _face_renderer.renderer.material.SetTexture("_AddTexMei", _female_eyebrow_textures[_cur_female_eyebrow_texture]);
+            _face_renderer.material.SetTexture("_AddTexMei", _female_eyebrow_textures[_cur_female_eyebrow_texture]);
         }
         else
         {
@@ -437,12 +437,12 @@ public class FaceControl : MonoBehaviour
             // Index 0 turns the male eyebrow layer off; other indices show texture index-1.
             if(_cur_female_eyebrow_texture == 0)
             {
-                _face_renderer.renderer.material.SetFloat("_AddMei", 0f);
+                _face_renderer.material.SetFloat("_AddMei", 0f);
             }
             else
             {
-                _face_renderer.renderer.material.SetFloat("_AddMei", 1f);
-                _face_renderer.renderer.material.SetTexture("_AddTexMei", _female_eyebrow_textures[_cur_female_eyebrow_texture - 1]);
+                _face_renderer.material.SetFloat("_AddMei", 1f);
+                _face_renderer.material.SetTexture("_AddTexMei", _female_eyebrow_textures[_cur_female_eyebrow_texture - 1]);
             }
         }
     }
@@ -460,12 +460,12 @@ public class FaceControl : MonoBehaviour
         }
         if(_cur_female_eye_texture == 0)
         {
-            _face_renderer.renderer.material.SetFloat("_AddYan", 0f);
+            _face_renderer.material.SetFloat("_AddYan", 0f);
         }
         else
         {
-            _face_renderer.renderer.material.SetFloat("_AddYan", 1f);
-            _face_renderer.renderer.material.SetTexture("_AddTexYan", _female_eye_textures[_cur_female_eye_texture - 1]);
+            _face_renderer.material.SetFloat("_AddYan", 1f);
+            _face_renderer.material.SetTexture("_AddTexYan", _female_eye_textures[_cur_female_eye_texture - 1]);
         }
     }
     void OnChangeNoseTexture()
@@ -482,12 +482,12 @@ public class FaceControl : MonoBehaviour
         }
         if(_cur_female_nose_texture == 0)
         {
-            _face_renderer.renderer.material.SetFloat("_AddBiZi", 0f);
+            _face_renderer.material.SetFloat("_AddBiZi", 0f);
         }
         else
         {
-            _face_renderer.renderer.material.SetFloat("_AddBiZi", 1f);
-            _face_renderer.renderer.material.SetTexture("_AddTexBiZi", _female_nose_textures[_cur_female_nose_texture - 1]);
+            _face_renderer.material.SetFloat("_AddBiZi", 1f);
+            _face_renderer.material.SetTexture("_AddTexBiZi", _female_nose_textures[_cur_female_nose_texture - 1]);
         }
     }
     void OnChangeMouseTexture()
@@ -510,12 +510,12 @@ public class FaceControl : MonoBehaviour
             {
                 _huxu_slider.gameObject.SetActive(false);
             }
-            _face_renderer.renderer.material.SetFloat("_AddZui", 0f);
+            _face_renderer.material.SetFloat("_AddZui", 0f);
         }
         else
         {
-            _face_renderer.renderer.material.SetFloat("_AddZui", _huxu_slider.sliderValue);
-            _face_renderer.renderer.material.SetTexture("_AddTexZui", _female_mouse_textures[_cur_female_mouse_texture - 1]);
+            _face_renderer.material.SetFloat("_AddZui", _huxu_slider.sliderValue);
+            _face_renderer.material.SetTexture("_AddTexZui", _female_mouse_textures[_cur_female_mouse_texture - 1]);
             if(_model_type == eModelType.Male)
             {
                 _huxu_slider.gameObject.SetActive(true);
@@ -526,7 +526,7 @@ public class FaceControl : MonoBehaviour
     void OnChangeHuXu(GameObject sender)
     {
         UISlider slider = sender.GetComponent<UISlider>();
-        _face_renderer.renderer.material.SetFloat("_AddZui", slider.sliderValue);
+        _face_renderer.material.SetFloat("_AddZui", slider.sliderValue);
     }
     #endregion
 

@@ -33,8 +33,8 @@ public class FollowPosition : MonoBehaviour {
 
         // A per-axis scale of 1 follows the target fully and 0 keeps the current position; 0.5
         // moves halfway each frame.
-        this._follow_position_scale_minus = new Vector3(1.0f - _follow_position_scale.x, 1.0f - _follow_position_scale.y, 1.0f - _follow_position_scale.z);
-        this._position_offset = _target.position - transform.position;
+        _follow_position_scale_minus = new Vector3(1.0f - _follow_position_scale.x, 1.0f - _follow_position_scale.y, 1.0f - _follow_position_scale.z);
+        _position_offset = _target.position - transform.position;
 
         if (_follow_rotation != Vector3.zero) {
             _angle_offset = _target.eulerAngles - transform.eulerAngles;
@@ -49,7 +49,7 @@ public class FollowPosition : MonoBehaviour {
         if (_follow_rotation != Vector3.zero) {
             // Each rotation axis is the target's angle minus the starting difference, times the
             // factor; a zero factor forces that axis to 0.
-            transform.eulerAngles = new Vector3(_follow_rotation.x * (_target.transform.eulerAngles.x - _angle_offset.x), _follow_rotation.y * (_target.transform.eulerAngles.y - _angle_offset.y), _follow_rotation.z * (_target.transform.eulerAngles.z - _angle_offset.z));
+            transform.eulerAngles = new Vector3(_follow_rotation.x * (_target.eulerAngles.x - _angle_offset.x), _follow_rotation.y * (_target.eulerAngles.y - _angle_offset.y), _follow_rotation.z * (_target.eulerAngles.z - _angle_offset.z));
         }
     }
 }

@@ -20,7 +20,7 @@ public class OffsetFollow : MonoBehaviour {
             // Each axis is (target angle - _angle_offset) times _follow_rotation. A factor of 0
             // pins that axis at 0. Example: factors (0, 1, 0), target y = 90 and offset y = 30
             // give (0, 60, 0).
-            transform.eulerAngles = new Vector3(_follow_rotation.x * (this._target.transform.eulerAngles.x - _angle_offset.x), _follow_rotation.y * (this._target.transform.eulerAngles.y - _angle_offset.y), _follow_rotation.z * (this._target.transform.eulerAngles.z - _angle_offset.z));
+            transform.eulerAngles = new Vector3(_follow_rotation.x * (_target.eulerAngles.x - _angle_offset.x), _follow_rotation.y * (_target.eulerAngles.y - _angle_offset.y), _follow_rotation.z * (_target.eulerAngles.z - _angle_offset.z));
 		}
 	}
 }

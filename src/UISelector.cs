@@ -210,12 +210,12 @@ public class UISelector
         float color_width = 30;
         float space = 8;
 
-        GameObject is_true = null;
+        GameObject next_object = null;
 
         if (GUI.Button(new Rect(_rect.x - 4, _rect.y, clear_width + space + 2, _rect.height), _name))
         {
             ClearCloth();
-            return is_true;
+            return next_object;
         }
 
         string current_name = "空";
@@ -240,7 +240,7 @@ public class UISelector
                 }
                 else
                 {
-                    is_true = GoToNext();
+                    next_object = GoToNext();
                 }
             }
 
@@ -277,7 +277,7 @@ public class UISelector
         {
             GUI.Box(new Rect(_rect.x + clear_width + color_width + space, _rect.y, _rect.width - clear_width - color_width * 2 - space * 2, _rect.height), current_name);
         }
-        return is_true;
+        return next_object;
     }
 
     public void Remove(ClothInfo item)
