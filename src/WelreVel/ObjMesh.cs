@@ -208,26 +208,26 @@ namespace WelreVel
             {
                 int facedatasLength = group.faceData.Length;
                 int itemscount = 0;
-                int[][] grammeritems = new int[facedatasLength * 3][];
-                int[] indexs = new int[grammeritems.Length];
+                int[][] items = new int[facedatasLength * 3][];
+                int[] indexs = new int[items.Length];
                 //处理grammeritems and indexs
                 for (int i = 0; i < facedatasLength; i++)
                 {
                     ObjFace face = group.faceData[i];
-                    for (int gcursong = 0; gcursong < 3; gcursong++)
+                    for (int corner = 0; corner < 3; corner++)
                     {
 
                         // The three corners are stored in reverse order, because negating x
                         // mirrors the mesh and flips the winding; reversing keeps the faces facing
                         // outward.
-                        int index = i * 3 + 2 - gcursong;
-                        int start = gcursong * 3;
+                        int index = i * 3 + 2 - corner;
+                        int start = corner * 3;
                         // Corners with the same vertex, uv and normal triple are merged into one
                         // vertex; the search is linear, so cost grows with the square of the
                         // corner count.
-                        if ((indexs[index] = FindIndex(grammeritems, itemscount, face.data, start)) == -1)
+                        if ((indexs[index] = FindIndex(items, itemscount, face.data, start)) == -1)
                         {
-                            grammeritems[itemscount++] = new int[] { face.data[start], face.data[start + 1], face.data[start + 2] };
+                            items[itemscount++] = new int[] { face.data[start], face.data[start + 1], face.data[start + 2] };
                             indexs[index] = itemscount - 1;
                         }
                     }
@@ -236,22 +236,22 @@ namespace WelreVel
                 Vector3[] _vertexdata = new Vector3[itemscount];
                 Vector3[] _normaldata = new Vector3[itemscount];
                 Vector2[] uvdata = new Vector2[itemscount];
-                for (int gitemscursong = 0; gitemscursong < itemscount; gitemscursong++)
+                for (int i = 0; i < itemscount; i++)
                 {
-                    int[] item = grammeritems[gitemscursong];
-                    _vertexdata[gitemscursong] = this.vertices[item[0]];
+                    int[] item = items[i];
+                    _vertexdata[i] = this.vertices[item[0]];
                     // The X axis is mirrored to convert between left- and right-handed
                     // coordinates; normals get the same flip.
-                    _vertexdata[gitemscursong].x = -_vertexdata[gitemscursong].x;
+                    _vertexdata[i].x = -_vertexdata[i].x;
                     if (item[1] != -1)
                     {
-                        uvdata[gitemscursong] = this.uv[item[1]];
+                        uvdata[i] = this.uv[item[1]];
                     }
 
                     if (item[2] != -1)
                     {
-                        _normaldata[gitemscursong] = this.normals[item[2]];
-                        _normaldata[gitemscursong].x = -_normaldata[gitemscursong].x;
+                        _normaldata[i] = this.normals[item[2]];
+                        _normaldata[i].x = -_normaldata[i].x;
                     }
                 }
 

@@ -82,9 +82,7 @@ namespace WelreVel
                 __tex_white.Apply(false, false);
                 _inited = true;
             }
-            ProceduralMaterial m = null;
-            m = PMatHolder.it.Pop(reqOpacityProcess);
-            return m;
+            return PMatHolder.it.Pop(reqOpacityProcess);
         }
 
 
@@ -102,7 +100,6 @@ namespace WelreVel
         }
         public static void Reset(ProceduralMaterial mat)
         {
-            bool opacity = mat.name == ResizeRGBAName;
             mat.SetProceduralTexture("tex_rgb", tex_white);
             mat.SetProceduralTexture("tex_a", tex_white);
             mat.SetProceduralVector("$outputsize", Vector2.one);
