@@ -210,7 +210,7 @@ namespace WelreVel
                 int itemscount = 0;
                 int[][] items = new int[facedatasLength * 3][];
                 int[] indexs = new int[items.Length];
-                //处理grammeritems and indexs
+                //处理items and indexs
                 for (int i = 0; i < facedatasLength; i++)
                 {
                     ObjFace face = group.faceData[i];
