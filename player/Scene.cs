@@ -44,7 +44,7 @@ public static class Scene
         {
             tshow_control._camera_anim.AddClip(new AnimationClip { length = 3 }, "CameraPath" + i);
         }
-        tshow_control._audios = new AudioClip[] { new AudioClip { length = 15 } };
+        tshow_control._audios = new AudioClip[] { new AudioClip() };
         tshow_control._tshow_audio = Child(tshow, "TShow_audio").AddComponent<AudioSource>();
         tshow_control._tshow_audio.clip = tshow_control._audios[0];
         tshow_control._door = body_control._TShow_Door_renderer.gameObject;

@@ -29,9 +29,9 @@ namespace DressingRoom.Tests
 				for (int x = 0; x < width; x++)
 				{
 					int offset = ((height - 1 - y) * width + x) * 3;
-					Assert.InRange((int)image.Data[offset], x * 15 - 6, x * 15 + 6);
-					Assert.InRange((int)image.Data[offset + 1], y * 30 - 6, y * 30 + 6);
-					Assert.InRange((int)image.Data[offset + 2], 200 - x * 5 - y * 5 - 6, 200 - x * 5 - y * 5 + 6);
+					Assert.InRange(image.Data[offset], x * 15 - 6, x * 15 + 6);
+					Assert.InRange(image.Data[offset + 1], y * 30 - 6, y * 30 + 6);
+					Assert.InRange(image.Data[offset + 2], 200 - x * 5 - y * 5 - 6, 200 - x * 5 - y * 5 + 6);
 				}
 		}
 	}

@@ -18,9 +18,9 @@ namespace DressingRoom.Tests
 
             int cx = 0, cy = 0, cz = 0;
             Voxel.HashDecode(key, ref cx, ref cy, ref cz);
-            Assert.Equal(Mathf.FloorToInt(x / 5f), cx);
-            Assert.Equal(Mathf.FloorToInt(y / 5f), cy);
-            Assert.Equal(Mathf.FloorToInt(z / 5f), cz);
+            Assert.Equal(Mathf.FloorToInt(x / Voxel.cubeSize), cx);
+            Assert.Equal(Mathf.FloorToInt(y / Voxel.cubeSize), cy);
+            Assert.Equal(Mathf.FloorToInt(z / Voxel.cubeSize), cz);
         }
 
         [Fact]

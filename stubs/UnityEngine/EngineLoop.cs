@@ -50,7 +50,6 @@ namespace UnityEngine
             _invokes.Clear();
             _running.Clear();
             Time.time = 0;
-            Time.frameCount = 0;
             Input.Clear();
         }
 
@@ -75,7 +74,6 @@ namespace UnityEngine
         // then the destroys that came due.
         public static void Frame()
         {
-            Time.frameCount++;
             Time.time += Time.deltaTime;
             Behaviour[] all = LiveBehaviours().ToArray();
             foreach (Behaviour b in all)
@@ -135,13 +133,12 @@ namespace UnityEngine
             Frame();
         }
 
-        internal static object Call(Behaviour b, string method)
+        internal static void Call(Behaviour b, string method)
         {
             MethodInfo m = MonoBehaviour.FindMethod(b.GetType(), method);
-            if (m == null || m.GetParameters().Length != 0) return null;
+            if (m == null || m.GetParameters().Length != 0) return;
             object result = m.Invoke(b, null);
             if (result is IEnumerator && b is MonoBehaviour) ((MonoBehaviour)b).StartCoroutine((IEnumerator)result);
-            return result;
         }
 
         // Awake once, then OnEnable, for a component whose object is active in the scene.
@@ -299,7 +296,6 @@ namespace UnityEngine
     {
         public static float time;
         public static float deltaTime = 1f / 30f;
-        public static int frameCount;
     }
 
     public static class Input

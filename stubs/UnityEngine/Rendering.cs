@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's rendering data: meshes, renderers, materials, shaders and
 // textures as plain data (nothing is drawn), cameras with their real projection, and the
-// animation, audio and line components with their timing. Own code; images decode through
+// animation component with its timing, the audio and line components. Own code; images decode through
 // StbImageSharp and encode through StbImageWriteSharp.
 using System;
 using System.Collections.Generic;
@@ -187,12 +187,10 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         Color[] _pixels;
-        public TextureFormat format = TextureFormat.RGBA32;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
-            this.format = format;
             Resize(width, height);
         }
 
@@ -203,12 +201,6 @@ namespace UnityEngine
             _pixels = new Color[w * h];
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, width - 1);
-            y = Mathf.Clamp(y, 0, height - 1);
-            return _pixels[y * width + x];
-        }
         public Color[] GetPixels() { return (Color[])_pixels.Clone(); }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) _pixels[y * width + x] = c; }
         public void Apply() { }
@@ -350,22 +342,18 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length = 1f;
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        float _started = -1f;
 
-        public void Play() { _started = Time.time; }
-        public void Stop() { _started = -1f; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class LineRenderer : Renderer
     {
-        Vector3[] _positions = new Vector3[2];
-
-        public void SetPosition(int index, Vector3 position) { _positions[index] = position; }
+        public void SetPosition(int index, Vector3 position) { }
     }
 }
